@@ -1,0 +1,13 @@
+/*
+ * Declares the App component, which adds no members beyond those ComponentBase provides.
+ */
+using System.Runtime.CompilerServices;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
+namespace BelmeLix.Web.Components
+{
+    public class App : ComponentBase
+    {
+    }
+}

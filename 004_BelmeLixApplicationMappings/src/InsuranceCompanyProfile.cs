@@ -1,0 +1,16 @@
+using AutoMapper;
+using BelmeLix.Application.ViewModels.InsuranceCompany;
+using BelmeLix.Domain.Entities;
+
+namespace BelmeLix.Application.Mappings
+{
+    public class InsuranceCompanyProfile : Profile
+    {
+        public InsuranceCompanyProfile()
+        {
+            // ReverseMap also maps the form model back onto the entity, so edits flow both ways.
+            CreateMap<BelmeLix.Domain.Entities.InsuranceCompany, InsuranceCompanyViewModel>()
+                .ReverseMap();
+        }
+    }
+}
