@@ -9,7 +9,7 @@ using Microsoft.AspNetCore.Http;
 namespace BelmeLix.Web.Components.Pages
 {
     [Route("/Error")]
-    public class Error : ComponentBase
+    public partial class Error : ComponentBase
     {
     }
 }

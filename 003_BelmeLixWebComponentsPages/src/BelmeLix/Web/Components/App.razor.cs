@@ -7,7 +7,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 namespace BelmeLix.Web.Components
 {
-    public class App : ComponentBase
+    public partial class App : ComponentBase
     {
     }
 }

@@ -7,7 +7,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 namespace BelmeLix.Web.Components
 {
-    public class Routes : ComponentBase
+    public partial class Routes : ComponentBase
     {
     }
 }

@@ -9,7 +9,7 @@ using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.Components.Web;
 namespace BelmeLix.Web.Components.Layout
 {
-    public class NavMenu : ComponentBase
+    public partial class NavMenu : ComponentBase
     {
     }
 }

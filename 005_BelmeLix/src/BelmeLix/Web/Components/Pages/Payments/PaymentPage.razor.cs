@@ -97,9 +97,9 @@ public class PaymentPage : ComponentBase
 			gridBuilder.OpenComponent<TemplateColumn<PaymentViewModel>>(40);
 			gridBuilder.AddComponentParameter(41, "Title", "Cena");
 			gridBuilder.AddComponentParameter(42, "Sortable", true);
-			// Sorting this column is defined as descending by the numeric TotalAmount, not by the
+			// Sorting this column is defined as descending by the numeric Amount, not by the
 			// formatted text in the cell. So, for example, 100.00 sorts above 20.00.
-			gridBuilder.AddComponentParameter(43, "SortBy", GridSort<PaymentViewModel>.ByDescending(x => x.TotalAmount));
+			gridBuilder.AddComponentParameter(43, "SortBy", GridSort<PaymentViewModel>.ByDescending(x => x.Amount));
 			gridBuilder.AddComponentParameter(44, "ChildContent", (RenderFragment<PaymentViewModel>)(context => cellBuilder =>
 			{
 				cellBuilder.OpenElement(45, "div");
@@ -107,11 +107,11 @@ public class PaymentPage : ComponentBase
 				{
 					// The "0.00" format always gives two decimals, e.g. 12.5 shows as "12.50". The
 					// currency symbol is appended only when one is present.
-					cellBuilder.AddContent(46, $"{context.TotalAmount:0.00} {context.CurrencySymbol}");
+					cellBuilder.AddContent(46, $"{context.Amount:0.00} {context.CurrencySymbol}");
 				}
 				else
 				{
-					cellBuilder.AddContent(47, $"{context.TotalAmount:0.00}");
+					cellBuilder.AddContent(47, $"{context.Amount:0.00}");
 				}
 				cellBuilder.CloseElement();
 			}));
@@ -135,7 +135,7 @@ public class PaymentPage : ComponentBase
 			gridBuilder.AddComponentParameter(57, "Title", "Datum");
 			// This column sorts by the short date string, not by the date value. Depending on the
 			// culture's date format, the order can differ from chronological order.
-			gridBuilder.AddComponentParameter(58, "Property", (Expression<Func<PaymentViewModel, string>>)(x => x.PaymentDate.ToShortDateString()));
+			gridBuilder.AddComponentParameter(58, "Property", (Expression<Func<PaymentViewModel, string>>)(x => x.Date.ToShortDateString()));
 			gridBuilder.AddComponentParameter(59, "Sortable", true);
 			gridBuilder.CloseComponent();
 
@@ -250,14 +250,14 @@ public class PaymentPage : ComponentBase
 		{
 			// The spread builds a new list, so while a search term is active, later changes to
 			// payments do not show until the next search or delete. CustomerName is not searched,
-			// though the grid shows it. TotalAmount and PaymentDate are matched against their
+			// though the grid shows it. Amount and Date are matched against their
 			// current-culture text, e.g. a date is matched as ToShortDateString prints it.
 			filteredPayments = [.. payments.Where(p =>
 				p.Id.ToString().Contains(searchTerm, StringComparison.OrdinalIgnoreCase) ||
 				p.InvoiceNumber.Contains(searchTerm, StringComparison.OrdinalIgnoreCase) ||
-				p.TotalAmount.ToString().Contains(searchTerm, StringComparison.OrdinalIgnoreCase) ||
+				p.Amount.ToString().Contains(searchTerm, StringComparison.OrdinalIgnoreCase) ||
 				p.PaymentMethodName.Contains(searchTerm, StringComparison.OrdinalIgnoreCase) ||
-				p.PaymentDate.ToShortDateString().Contains(searchTerm, StringComparison.OrdinalIgnoreCase))];
+				p.Date.ToShortDateString().Contains(searchTerm, StringComparison.OrdinalIgnoreCase))];
 		}
 		else
 		{

@@ -1,0 +1,9 @@
+namespace BelmeLix.Application.DTO.Enums;
+
+public enum InvoiceStatus
+{
+    Created,
+    Paid,
+    Overdue,
+    Canceled
+}

@@ -1,0 +1,5 @@
+namespace BelmeLix.Application.ViewModels.DashBoard;
+
+public class DashBoardViewModel
+{
+}

@@ -1,0 +1,80 @@
+using BelmeLix.Application.Interfaces;
+using BelmeLix.Application.Services;
+using BelmeLix.Domain.Common.Interfaces;
+using BelmeLix.Domain.Entities;
+using BelmeLix.Infrastructure.Persistence;
+using BelmeLix.Infrastructure.Repositories;
+using BelmeLix.Web.Components;
+using Microsoft.AspNetCore.Identity;
+using Microsoft.EntityFrameworkCore;
+
+var builder = WebApplication.CreateBuilder(args);
+
+builder.Services.AddRazorComponents().AddInteractiveServerComponents();
+builder.Services.AddCascadingAuthenticationState();
+builder.Services.AddHttpContextAccessor();
+
+builder.Services.AddDbContext<BelmeLixDbContext>(options =>
+    options.UseSqlite(builder.Configuration.GetConnectionString("BelmeLix")));
+builder.Services.AddScoped<IDbContext>(sp => sp.GetRequiredService<BelmeLixDbContext>());
+
+builder.Services.AddIdentity<Employee, IdentityRole>(options =>
+    {
+        // The seeded demo password (DEMO_PASSWORD) has neither digits nor lower-case letters.
+        options.Password.RequireDigit = false;
+        options.Password.RequireLowercase = false;
+        options.User.RequireUniqueEmail = true;
+    })
+    .AddEntityFrameworkStores<BelmeLixDbContext>()
+    .AddDefaultTokenProviders();
+builder.Services.ConfigureApplicationCookie(options =>
+{
+    options.LoginPath = "/login";
+    options.LogoutPath = "/logout";
+    options.AccessDeniedPath = "/login";
+});
+builder.Services.AddAuthorization();
+builder.Services.AddAutoMapper(cfg => { }, typeof(Program).Assembly);
+
+builder.Services.AddScoped<IInsuranceCompanyRepository, InsuranceCompanyRepository>();
+builder.Services.AddScoped<IInvoiceRepository, InvoiceRepository>();
+builder.Services.AddScoped<IInvoiceDetailRepository, InvoiceDetailRepository>();
+builder.Services.AddScoped<IMealPlanRepository, MealPlanRepository>();
+builder.Services.AddScoped<IPaymentMethodRepository, PaymentMethodRepository>();
+builder.Services.AddScoped<IPaymentRepository, PaymentRepository>();
+builder.Services.AddScoped<IFileUploadService, FileUploadService>();
+
+builder.Services.AddScoped<AccountService>();
+builder.Services.AddScoped<EmployeeService>();
+builder.Services.AddScoped<CustomerService>();
+builder.Services.AddScoped<BelmeLix.Application.Services.ReservationService>();
+builder.Services.AddScoped<DashBoardService>();
+builder.Services.AddScoped<RoomService>();
+builder.Services.AddScoped<AmenityService>();
+builder.Services.AddScoped<CurrencyService>();
+builder.Services.AddScoped<RoomTypeService>();
+builder.Services.AddScoped<RoomStatusService>();
+builder.Services.AddScoped<ServiceService>();
+builder.Services.AddScoped<ReviewService>();
+builder.Services.AddScoped<PaymentService>();
+builder.Services.AddScoped<TaskService>();
+builder.Services.AddScoped<InsuranceCompanyService>();
+
+var app = builder.Build();
+
+using (var scope = app.Services.CreateScope())
+    await DbSeeder.SeedAsync(scope.ServiceProvider);
+
+if (!app.Environment.IsDevelopment())
+    app.UseExceptionHandler("/Error", createScopeForErrors: true);
+
+app.UseStaticFiles();
+app.UseAuthentication();
+app.UseAuthorization();
+app.UseAntiforgery();
+
+app.MapRazorComponents<App>().AddInteractiveServerRenderMode();
+
+app.Run();
+
+public partial class Program;
