@@ -40,7 +40,7 @@ namespace BelmeLix.Web.Components.Pages.Rooms
         private void NavigateToSettingRoomPage()
         {
             // Přesměrování na stránku pro správu typů a statusů pokojů
-            NavigationManager.NavigateTo("/nastaveni-pokoju");
+            NavigationManager.NavigateTo("/admin-nastaveni");
         }
 
         void ToggleOptions(int roomId)
@@ -58,7 +58,7 @@ namespace BelmeLix.Web.Components.Pages.Rooms
 
         private void EditRoom(int roomId)
         {
-            NavigationManager.NavigateTo($"/upravit-pokoj/{roomId}");
+            NavigationManager.NavigateTo($"/spravovat-pokoj/{roomId}");
         }
 
         private void DeleteRoom(int roomId)
