@@ -1,13 +1,12 @@
 /*
  * Date-picker parameters: a callback for the chosen date, possibly null, and dates to disable.
  */
-using BelmeLix.Web.ViewModels.Reservation;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 
 namespace BelmeLix.Web.Components.Pages.Reservations;
 
-public class Picker : ComponentBase
+public partial class Picker : ComponentBase
 {
     [Parameter]
     public EventCallback<DateTime?> OnDateSelected { get; set; }

@@ -10,11 +10,6 @@ using BelmeLix.Application.Services;
 using BelmeLix.Application.ViewModels;
 using BelmeLix.Application.ViewModels.Customer;
 using BelmeLix.Application.ViewModels.Room;
-using BelmeLix.Application.ViewModels.Service;
-using BelmeLix.Domain.Enums;
-using BelmeLix.Web.Services;
-using BelmeLix.Web.ViewModels;
-using BelmeLix.Web.ViewModels.Reservation;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 
@@ -41,21 +36,21 @@ partial class ReservationManagePage : ComponentBase
         // Today's date from the local clock as yyyy-MM-dd text, with the time dropped.
         _today = DateTime.Now.Date.ToString("yyyy-MM-dd");
 
-        _customers = await _customerService.GetAllAsync();
+        _customers = await _customerService.GetCustomersAsync();
 
-        _rooms = await _roomService.GetAllAsync();
+        _rooms = await _roomService.GetRoomsAsync();
 
-        _mealPlans = await _mealPlanService.GetAllAsync();
+        _mealPlans = await _mealPlanService.GetMealPlansAsync();
 
-        _statuses = await _reservationStatusService.GetAllAsync();
+        _statuses = await _reservationService.GetReservationStatusesAsync();
 
-        _currencies = await _currencyService.GetAllAsync();
+        _currencies = await _currencyService.GetCurrenciesAsync();
 
         _services = await _serviceService.GetAllAsync();
 
         if (reservationId.HasValue)
         {
-            model = _mapper.Map<ReservationInputModel>(await _reservationService.GetDetailAsync(reservationId.Value));
+            model = _mapper.Map<ReservationFormViewModel>(await _reservationService.GetReservationByIdAsync(reservationId.Value));
 
             // Uses model.RoomId, so the mapping above must come first; in create mode this field
             // is not assigned here.
@@ -63,16 +58,16 @@ partial class ReservationManagePage : ComponentBase
         }
         else
         {
-            model = new ReservationInputModel();
+            model = new ReservationFormViewModel();
         }
 
         // Each route sets at most one of the three ids, so through routing only one of these
         // branches or the edit branch runs.
         if (customerId.HasValue)
-            _customer = await _customerService.GetDetailAsync(customerId.Value);
+            _customer = await _customerService.GetCustomerById(customerId.Value);
 
         if (roomId.HasValue)
-            _room = await _roomService.GetDetailAsync(roomId.Value);
+            _room = await _roomService.GetRoomByIdAsync(roomId.Value);
     }
     
     /// <summary>

@@ -5,10 +5,6 @@
 using AutoMapper;
 using BelmeLix.Application.Services;
 using BelmeLix.Application.ViewModels;
-using BelmeLix.Domain.Enums;
-using BelmeLix.Web.Services;
-using BelmeLix.Web.ViewModels;
-using BelmeLix.Web.ViewModels.Reservation;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.QuickGrid;
 
@@ -18,13 +14,13 @@ namespace BelmeLix.Web.Components.Pages.Reservations;
 partial class ReservationPage : ComponentBase
 {
     protected override async Task OnInitializedAsync() => 
-        _reservations = await ReservationService.GetAllIncludingAsync();
+        _reservations = await ReservationService.GetReservationsAsync();
     
     private ValueTask<GridItemsProviderResult<ReservationViewModel>> ProvideAsync(GridItemsProviderRequest<ReservationViewModel> request)
     {
-        // ApplyTo runs the grid's sort and Skip/Take on the in-memory list; the ! relies on
+        // The grid's sort and Skip/Take run on the in-memory list; the ! relies on
         // initialization having finished first.
-        var result = request.ApplyTo(_reservations!.AsQueryable());
+        var result = request.ApplySorting(_reservations!.AsQueryable()).Skip(request.StartIndex).Take(request.Count ?? _reservations!.Count);
 
         return ValueTask.FromResult(GridItemsProviderResult.From(
             result.ToArray(), _reservations!.Count));

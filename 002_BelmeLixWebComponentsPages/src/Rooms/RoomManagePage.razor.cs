@@ -1,15 +1,11 @@
 /*
  * Lets admins and managers create a room or edit one. Loading fetches currencies, statuses, types
- * and amenities, maps them to list view models, and fills the form model from the stored room or
- * starts it empty. A picked file is read into memory and set on the model as the image under a
- * generated name.
+ * and amenities, and fills the form model from the stored room or
+ * starts it empty. A picked file is read into memory and set on the model as the image.
  */
 using AutoMapper;
 using BelmeLix.Application.Services;
 using BelmeLix.Application.ViewModels.Room;
-using BelmeLix.Domain.Enums;
-using BelmeLix.Web.Services;
-using BelmeLix.Web.ViewModels.Room;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
@@ -18,7 +14,7 @@ using Microsoft.Extensions.Configuration;
 
 namespace BelmeLix.Web.Components.Pages.Rooms;
 
-[Authorize(Roles = nameof(EmployeeRole.Admin) + ", " + nameof(EmployeeRole.Manager))]
+[Authorize(Roles = "Admin, Manager")]
 [Route("/spravovat-pokoj/{roomId:int}")]
 [Route("/vytvorit-pokoj")]
 partial class RoomManagePage : ComponentBase
@@ -34,29 +30,29 @@ partial class RoomManagePage : ComponentBase
     /// </summary>
     protected override async Task OnInitializedAsync()
     {
-        var currencies = await _currencyService.GetAllAsync();
+        var currencies = await _currencyService.GetCurrenciesAsync();
         
-        var statuses = await _roomStatusService.GetAllAsync();
+        var statuses = await _roomStatusService.GetRoomStatusesAsync();
 
-        var types = await _roomTypeService.GetAllAsync();
+        var types = await _roomTypeService.GetRoomTypesAsync();
         
-        var amenities = await _amenityService.GetAllAsync();
+        var amenities = await _amenityService.GetAmenitiesAsync();
         
         if (roomId.HasValue)
         {
-            var roomToUpdate = await _roomService.GetDetailAsync(roomId.Value);
+            var roomToUpdate = await _roomService.GetRoomByIdAsync(roomId.Value);
             
-            model = _mapper.Map<RoomInputModel>(roomToUpdate);
+            model = _mapper.Map<RoomFormViewModel>(roomToUpdate);
         }
         else
         {
-            model = new RoomInputModel();
+            model = new RoomFormViewModel();
         }
         
-        _currencies = _mapper.Map<List<CurrencyList>>(currencies);
-        _statuses = _mapper.Map<List<RoomStatusList>>(statuses);
-        _types = _mapper.Map<List<RoomTypeList>>(types);
-        _amenities = _mapper.Map<List<AmenityList>>(amenities);
+        _currencies = currencies;
+        _statuses = statuses;
+        _types = types;
+        _amenities = amenities;
     }
     
     /// <summary>
@@ -71,13 +67,9 @@ partial class RoomManagePage : ComponentBase
 
         // Reading is capped at the configured FileProcessing:MaxFileSize bytes; a larger file
         // makes the stream throw instead of returning part of the content.
-        var content = await e.File.OpenReadStream(_configuration.GetValue<long>("FileProcessing:MaxFileSize")).ToByteArrayAsync();
+        var content = await _fileUploadService.HandleFileUploadAsync(e.File, _configuration.GetValue<long>("FileProcessing:MaxFileSize", 5 * 1024 * 1024));
 
-        var outputFile = new OutputFileModel(content, e.File.Name);
-
-        // The stored name is a new GUID plus the original extension, so photo.jpg becomes a GUID
-        // followed by .jpg; a name without an extension yields only the GUID.
-        outputFile.Url = Guid.NewGuid().ToString() + Path.GetExtension(e.File.Name);
-        model!.ImageDisabled = outputFile;
+        model!.Image = content;
+        StateHasChanged();
     }
 }

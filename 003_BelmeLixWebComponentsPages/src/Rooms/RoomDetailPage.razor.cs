@@ -3,7 +3,6 @@
  * room id.
  */
 using System.Runtime.CompilerServices;
-using BelmeLix.Application.Queries.Rooms;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
@@ -13,7 +12,7 @@ namespace BelmeLix.Web.Components.Pages.Rooms
 {
     [Microsoft.AspNetCore.Authorization.Authorize]
     [Route("/pokoj/{roomId:int}")]
-    public class RoomDetailPage : ComponentBase
+    public partial class RoomDetailPage : ComponentBase
     {
         /// <summary>
         /// Filled from the route, so /pokoj/12 gives 12, and a non-integer segment does not match

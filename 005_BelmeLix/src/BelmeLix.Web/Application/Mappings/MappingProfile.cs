@@ -57,6 +57,20 @@ public class MappingProfile : Profile
             .ForMember(v => v.RoomStatusName, o => o.MapFrom(r => r.RoomStatus != null ? r.RoomStatus.Name : null))
             .ForMember(v => v.CurrencySymbol, o => o.MapFrom(r => r.Currency != null ? r.Currency.Symbol : null));
 
+        CreateMap<Room, DetailRoomViewModel>()
+            .ForMember(v => v.RoomTypeName, o => o.MapFrom(r => r.RoomType != null ? r.RoomType.Name : null))
+            .ForMember(v => v.RoomStatusName, o => o.MapFrom(r => r.RoomStatus != null ? r.RoomStatus.Name : null))
+            .ForMember(v => v.CurrencySymbol, o => o.MapFrom(r => r.Currency != null ? r.Currency.Symbol : null))
+            .ForMember(v => v.AmenityIds, o => o.MapFrom(r => r.Amenities.Select(a => a.Id).ToList()))
+            .ForMember(v => v.AmenityNames, o => o.MapFrom(r => r.Amenities.Select(a => a.Name).ToList()));
+        CreateMap<DetailRoomViewModel, RoomFormViewModel>();
+        CreateMap<RoomFormViewModel, Room>(MemberList.Source)
+            .ForMember(r => r.Id, o => o.Ignore())
+            .ForMember(r => r.Image, o => o.Condition(v => v.Image != null))
+            .ForSourceMember(v => v.AmenityIds, o => o.DoNotValidate());
+        CreateMap<DetailReservationViewModel, ReservationFormViewModel>()
+            .ForMember(v => v.ServiceIds, o => o.MapFrom(d => d.Services!.Select(s => s.ServiceId).ToList()));
+
         CreateMap<Reservation, ReservationViewModel>()
             .ForMember(v => v.CustomerName, o => o.MapFrom(r => r.Customer != null ? r.Customer.Person.FirstName + " " + r.Customer.Person.LastName : null))
             .ForMember(v => v.RoomNumber, o => o.MapFrom(r => r.Room != null ? r.Room.RoomNumber : null))

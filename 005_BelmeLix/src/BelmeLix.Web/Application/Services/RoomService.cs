@@ -1,6 +1,7 @@
 using AutoMapper;
 using AutoMapper.QueryableExtensions;
 using BelmeLix.Application.ViewModels.Room;
+using BelmeLix.Domain.Entities;
 using BelmeLix.Infrastructure.Persistence;
 using Microsoft.EntityFrameworkCore;
 
@@ -18,6 +19,31 @@ public class RoomService(BelmeLixDbContext context, IMapper mapper)
         if (room == null)
             return;
         context.Rooms.Remove(room);
+        await context.SaveChangesAsync();
+    }
+
+    public async Task<DetailRoomViewModel?> GetRoomByIdAsync(int id)
+    {
+        var room = await context.Rooms.Include(r => r.RoomType).Include(r => r.RoomStatus)
+            .Include(r => r.Currency).Include(r => r.Amenities).SingleOrDefaultAsync(r => r.Id == id);
+        return room == null ? null : mapper.Map<DetailRoomViewModel>(room);
+    }
+
+    /// <summary>Saves a new room and writes its new Id back into the form.</summary>
+    public async Task CreateRoomAsync(RoomFormViewModel model)
+    {
+        var room = mapper.Map<Room>(model);
+        room.Amenities = await context.Amenities.Where(a => model.AmenityIds.Contains(a.Id)).ToListAsync();
+        context.Rooms.Add(room);
+        await context.SaveChangesAsync();
+        model.Id = room.Id;
+    }
+
+    public async Task UpdateRoomAsync(RoomFormViewModel model)
+    {
+        var room = await context.Rooms.Include(r => r.Amenities).SingleAsync(r => r.Id == model.Id);
+        mapper.Map(model, room);
+        room.Amenities = await context.Amenities.Where(a => model.AmenityIds.Contains(a.Id)).ToListAsync();
         await context.SaveChangesAsync();
     }
 }

@@ -25,6 +25,8 @@ public class DetailReservationViewModel : ReservationViewModel
     public string? SpecialRequest { get; set; }
     public bool HasInvoice { get; set; }
     public bool IsInvoicePaid { get; set; }
+    public int? MealPlanId { get; set; }
+    public int? CurrencyId { get; set; }
     public List<GuestViewModel>? Guests { get; set; } = [];
     public List<ReservationServiceViewModel>? Services { get; set; } = [];
 }
@@ -62,4 +64,34 @@ public class ServiceViewModel
     public bool IsPerNight { get; set; }
     public bool IsPerPerson { get; set; }
     public bool IsOneTime { get; set; }
+}
+
+/// <summary>The create/edit form of a reservation; CheckOut must come after CheckIn.</summary>
+public class ReservationFormViewModel : IValidatableObject
+{
+    public int Id { get; set; }
+
+    [Range(1, int.MaxValue, ErrorMessage = "Zákazník je povinný.")]
+    public int CustomerId { get; set; }
+
+    [Range(1, int.MaxValue, ErrorMessage = "Pokoj je povinný.")]
+    public int RoomId { get; set; }
+
+    [Required(ErrorMessage = "Datum příjezdu je povinné.")]
+    public DateTime? CheckIn { get; set; }
+
+    [Required(ErrorMessage = "Datum odjezdu je povinné.")]
+    public DateTime? CheckOut { get; set; }
+
+    public string? SpecialRequest { get; set; }
+    public int ReservationStatusId { get; set; } = 1;
+    public int? MealPlanId { get; set; }
+    public int? CurrencyId { get; set; }
+    public List<int> ServiceIds { get; set; } = [];
+
+    public IEnumerable<ValidationResult> Validate(ValidationContext validationContext)
+    {
+        if (CheckIn.HasValue && CheckOut.HasValue && CheckOut.Value.Date <= CheckIn.Value.Date)
+            yield return new ValidationResult("Datum odjezdu musí být po datu příjezdu.", [nameof(CheckOut)]);
+    }
 }
