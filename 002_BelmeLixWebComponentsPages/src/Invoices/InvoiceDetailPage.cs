@@ -17,13 +17,13 @@ namespace BelmeLix.Web.Components.Pages.Invoices
 
         protected override async Task OnInitializedAsync()
         {
-            invoice = await _service.GetInvoiceByIdAsync(InvoiceId);
+            invoice = await _service.GetById(InvoiceId);
             // A missing invoice is replaced with default data, so invoice is not null after this
             // step.
             if (invoice is null)
                 invoice = CreateDefaultInvoiceData();
 
-            currencies = await mediator.Send(new GetAllCurrenciesQuery());
+            currencies = await currencyService.GetAll();
         }
     }
 }

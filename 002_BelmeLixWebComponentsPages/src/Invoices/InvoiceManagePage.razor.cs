@@ -26,7 +26,7 @@ public partial class InvoiceManagePage : ComponentBase
     [Inject] AuthenticationStateProvider AuthenticationStateProvider { get; set; } = null!;
     [Inject] IMapper Mapper { get; set; } = null!;
 
-    protected InvoiceFormModel model = new();
+    protected InvoiceFormViewModel model = new();
     List<CurrencyViewModel> currencies = [];
 
     /// <inheritdoc />
@@ -40,22 +40,22 @@ public partial class InvoiceManagePage : ComponentBase
         {
             var invoice = await InvoiceService.GetById(invoiceId.Value);
 
-            model = Mapper.Map<InvoiceFormModel>(invoice);
+            model = Mapper.Map<InvoiceFormViewModel>(invoice);
         }
         else
         {
-            model = new InvoiceFormModel
+            model = new InvoiceFormViewModel
             {
-                CreatedAt = DateTime.Now,
+                InvoiceDate = DateTime.Now,
                 DueDate = DateTime.Now.AddDays(15),
-                VariableSymbol = await InvoiceService.GetLastInvoiceVariableSymbol()
+                InvoiceNumber = await InvoiceService.GetLastInvoiceVariableSymbol()
             };
             if (reservationId.HasValue)
             {
                 var reservation = await ReservationService.GetById(reservationId.Value);
-                model.OrderedItem = reservation.Flat.Address;
-                model.Amount = (decimal)(reservation.EndDate.Date - reservation.StartDate.Date).TotalDays *
-                               reservation.NightlyRate;
+                model.ReservationId = reservation.Id;
+                model.InvoiceDetails.Add(new InvoiceDetailViewModel { LinkedDestination = $"Ubytování, pokoj {reservation.RoomNumber}",
+                               DestinationPrice = reservation.TotalPrice });
             }
         }
     }

@@ -27,7 +27,7 @@ public partial class PaymentManagePage : ComponentBase
     [Inject] IMapper Mapper { get; set; } = null!;
 
 
-    PaymentFormModel model = new();
+    PaymentFormViewModel model = new();
     List<InvoiceViewModel> invoices = [];
     List<PaymentMethodViewModel> paymentMethods = [];
 
@@ -40,7 +40,8 @@ public partial class PaymentManagePage : ComponentBase
         if (!string.IsNullOrEmpty(paymentId))
         {
             var paymentViewModel = await PaymentService.GetById(Guid.Parse(paymentId));
-            model = Mapper.Map<PaymentFormModel>(paymentViewModel);
+            model = Mapper.Map<PaymentFormViewModel>(paymentViewModel);
+            paymentMethods = await PaymentService.GetAllPaymentMethods();
             return;
         }
 
@@ -48,9 +49,9 @@ public partial class PaymentManagePage : ComponentBase
         invoices = await InvoiceService.GetAll();
         paymentMethods = await PaymentService.GetAllPaymentMethods();
 
-        model = new PaymentFormModel
+        model = new PaymentFormViewModel
         {
-            CreatedAt = DateTime.Now,
+            Date = DateTime.Now,
             InvoiceId = invoiceId ?? 0,
             Amount = invoce?.Amount ?? 0
         };

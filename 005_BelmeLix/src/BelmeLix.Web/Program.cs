@@ -59,6 +59,10 @@ builder.Services.AddScoped<ReviewService>();
 builder.Services.AddScoped<PaymentService>();
 builder.Services.AddScoped<TaskService>();
 builder.Services.AddScoped<InsuranceCompanyService>();
+builder.Services.AddScoped<IInvoiceService, InvoiceService>();
+builder.Services.AddScoped<IPaymentService>(sp => sp.GetRequiredService<PaymentService>());
+builder.Services.AddScoped<ICurrencyService>(sp => sp.GetRequiredService<CurrencyService>());
+builder.Services.AddScoped<IReservationService>(sp => sp.GetRequiredService<BelmeLix.Application.Services.ReservationService>());
 
 var app = builder.Build();
 

@@ -4,6 +4,8 @@ using BelmeLix.Application.ViewModels.Amenity;
 using BelmeLix.Application.ViewModels.Currency;
 using BelmeLix.Application.ViewModels.Customer;
 using BelmeLix.Application.ViewModels.Employee;
+using BelmeLix.Application.ViewModels.Invoice;
+using BelmeLix.Application.ViewModels.Payment;
 using BelmeLix.Application.ViewModels.Review;
 using BelmeLix.Application.ViewModels.Room;
 using BelmeLix.Domain.Entities;
@@ -76,5 +78,9 @@ public class MappingProfile : Profile
         CreateMap<Review, ReviewViewModel>()
             .ForMember(v => v.CustomerName, o => o.MapFrom(r => r.Customer != null ? r.Customer.Person.FirstName + " " + r.Customer.Person.LastName : null))
             .ForMember(v => v.RoomNumber, o => o.MapFrom(r => r.Room != null ? r.Room.RoomNumber : null));
+
+        CreateMap<DetailInvoiceViewModel, InvoiceFormViewModel>();
+        CreateMap<DetailPaymentViewModel, PaymentFormViewModel>()
+            .ForMember(f => f.InvoiceId, o => o.MapFrom(p => p.Items.Select(i => i.InvoiceId).FirstOrDefault()));
     }
 }

@@ -58,8 +58,9 @@ public class AmenityService(BelmeLixDbContext context, IMapper mapper) : LookupS
     public Task DeleteAmenityAsync(int id) => Delete(id);
 }
 
-public class CurrencyService(BelmeLixDbContext context, IMapper mapper) : LookupService<Currency, CurrencyViewModel>(context, mapper)
+public class CurrencyService(BelmeLixDbContext context, IMapper mapper) : LookupService<Currency, CurrencyViewModel>(context, mapper), BelmeLix.Application.Interfaces.ICurrencyService
 {
+    Task<List<CurrencyViewModel>> BelmeLix.Application.Interfaces.ICurrencyService.GetAll() => GetAll();
     public Task<List<CurrencyViewModel>> GetCurrenciesAsync() => GetAll();
     public Task CreateCurrencyAsync(CurrencyViewModel model) => Create(model);
     public Task UpdateCurrencyAsync(CurrencyViewModel model) => Update(model, model.Id);

@@ -1,12 +1,13 @@
 using BelmeLix.Application.Interfaces;
 using BelmeLix.Application.ViewModels.Payment;
+using BelmeLix.Domain.Entities;
 using BelmeLix.Infrastructure.Persistence;
 using Microsoft.EntityFrameworkCore;
 
 namespace BelmeLix.Application.Services;
 
 /// <summary>Payments through 001's repositories; the names that the lists show are added after the query.</summary>
-public class PaymentService(IPaymentRepository payments, IPaymentMethodRepository paymentMethods, BelmeLixDbContext context)
+public class PaymentService(IPaymentRepository payments, IPaymentMethodRepository paymentMethods, BelmeLixDbContext context) : IPaymentService
 {
     public async Task<List<PaymentViewModel>> GetPaymentsAsync()
     {
@@ -16,6 +17,36 @@ public class PaymentService(IPaymentRepository payments, IPaymentMethodRepositor
     }
 
     public Task DeletePaymentAsync(Guid id) => payments.DeletePaymentAsync(id);
+
+    public async Task<DetailPaymentViewModel?> GetById(Guid id)
+    {
+        var payment = await payments.GetPaymentByIdAsync(id);
+        if (payment != null)
+            await AddNamesAsync([payment]);
+        return payment;
+    }
+
+    public Task<List<PaymentMethodViewModel>> GetAllPaymentMethods() => paymentMethods.GetAllPaymentMethodsAsync();
+
+    /// <summary>Saves the payment with one item settling the chosen invoice; the reservation is the invoice's.</summary>
+    public async Task<Guid> Create(PaymentFormViewModel payment)
+    {
+        payment.ReservationId = await context.Invoices.Where(i => i.Id == payment.InvoiceId).Select(i => i.ReservationId).SingleAsync();
+        await payments.CreatePaymentAsync(payment);
+        var entity = payments.DbSet().Local.Single(p => context.Entry(p).State == EntityState.Added);
+        entity.Items.Add(new PaymentItem { InvoiceId = payment.InvoiceId, Amount = payment.Amount });
+        await payments.SaveChangesAsync();
+        return entity.Id;
+    }
+
+    /// <summary>Saves the payment's fields; a payment settling one invoice keeps its item's amount equal to its own.</summary>
+    public async Task Update(PaymentFormViewModel payment)
+    {
+        var items = await context.PaymentItems.Where(i => i.PaymentId == payment.Id).ToListAsync();
+        if (items.Count == 1)
+            items[0].Amount = payment.Amount;
+        await payments.UpdatePaymentAsync(payment);
+    }
 
     private async Task AddNamesAsync(List<PaymentViewModel> list)
     {

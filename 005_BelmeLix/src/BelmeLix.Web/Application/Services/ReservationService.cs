@@ -8,8 +8,10 @@ using Microsoft.EntityFrameworkCore;
 
 namespace BelmeLix.Application.Services;
 
-public class ReservationService(BelmeLixDbContext context, IMapper mapper)
+public class ReservationService(BelmeLixDbContext context, IMapper mapper) : BelmeLix.Application.Interfaces.IReservationService
 {
+    public Task<DetailReservationViewModel?> GetById(int id) => GetReservationByIdAsync(id);
+
     /// <summary>The seeded status of a running reservation; pages offer a cancel only for it.</summary>
     public const int ConfirmedStatusId = 1;
     public const int CanceledStatusId = 2;

@@ -12,6 +12,7 @@ public class InvoiceViewModel
     public InvoiceStatus Status { get; set; }
     public string? Description { get; set; }
     public int ReservationId { get; set; }
+    public decimal Amount { get; set; }
 }
 
 public class DetailInvoiceViewModel : InvoiceViewModel

@@ -47,6 +47,9 @@ public class PaymentFormViewModel
     public int PaymentMethodId { get; set; }
 
     public string? BankAccount { get; set; }
+
+    [Range(1, int.MaxValue, ErrorMessage = "Vyberte fakturu.")]
+    public int InvoiceId { get; set; }
 }
 
 public class PaymentMethodViewModel
