@@ -14,10 +14,11 @@ namespace BelmeLix.Web.Components.Pages.Employees
 
         protected override async Task OnInitializedAsync()
         {
-            employee = await mediator.Send(new GetEmployeeDetailQuery(EmployeeId));
-            // Tasks are queried by the Id of the loaded employee, not the route value, so this
-            // step depends on the detail query returning an employee.
-            tasks = await mediator.Send(new GetTasksByEmployeeIdQuery(employee.Id));
+            employee = await EmployeeService.GetEmployeeByIdAsync(EmployeeId);
+            // Tasks are queried by the Id of the loaded employee, not the route value; an unknown
+            // id loads no tasks.
+            if (employee == null) return;
+            tasks = await TaskService.GetTasksForEmployeeAsync(employee.Id);
         }
     }
 }

@@ -11,7 +11,7 @@ namespace BelmeLix.Web.Components.Pages.Employees
     {
         protected override async Task OnInitializedAsync()
         {
-            employees = await mediator.Send(new GetAllEmployeesQuery());
+            employees = await EmployeeService.GetEmployeesAsync();
         }
     }
 }

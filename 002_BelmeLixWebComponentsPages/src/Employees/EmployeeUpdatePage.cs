@@ -6,7 +6,6 @@ using AutoMapper;
 using BelmeLix.Application.ViewModels.Currency;
 using BelmeLix.Application.ViewModels.Employee;
 using BelmeLix.Application.ViewModels.InsuranceCompany;
-using BelmeLix.Application.ViewModels.Role;
 using Microsoft.AspNetCore.Components.Forms;
 
 namespace BelmeLix.Web.Components.Pages.Employees
@@ -24,11 +23,11 @@ namespace BelmeLix.Web.Components.Pages.Employees
 
         protected override async Task OnInitializedAsync()
         {
-            roles = await mediator.Send(new GetAllRolesQuery());
-            currencies = await mediator.Send(new GetAllCurrenciesQuery());
-            insuranceCompanies = await mediator.Send(new GetAllInsuranceCompaniesQuery());
+            roles = await AccountService.GetRolesAsync();
+            currencies = await CurrencyService.GetCurrenciesAsync();
+            insuranceCompanies = await InsuranceCompanyService.GetInsuranceCompaniesAsync();
             var id = this.Id;
-            employee = await mediator.Send(new GetEmployeeByIdQuery(id));
+            employee = Mapper.Map<EmployeeFormViewModel>(await EmployeeService.GetEmployeeByIdAsync(id));
         }
     }
 }
