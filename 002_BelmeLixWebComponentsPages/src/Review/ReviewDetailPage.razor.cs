@@ -3,7 +3,6 @@
  */
 using BelmeLix.Application.Services;
 using BelmeLix.Application.ViewModels.Review;
-using BelmeLix.Web.Services;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 

@@ -7,8 +7,6 @@ using BelmeLix.Application.Services;
 using BelmeLix.Application.ViewModels.Customer;
 using BelmeLix.Application.ViewModels.Review;
 using BelmeLix.Application.ViewModels.Room;
-using BelmeLix.Domain.Enums;
-using BelmeLix.Web.Services;
 using BelmeLix.Web.ViewModels.Review;
 using Microsoft.AspNetCore.Components;
 
@@ -27,10 +25,9 @@ partial class ReviewManagePage : ComponentBase
     protected override async Task OnInitializedAsync()
     {
         
-        var customers = await _customerService.GetAllAsync();
+        var customers = await _customerService.GetCustomersAsync();
         
-        // Both flags are passed as true here, unlike the room lookup in the reservation form.
-        var rooms = await _roomService.GetAllAsync(hidden: true, deleted: true);
+        var rooms = await _roomService.GetRoomsAsync();
         
         // Created before the awaits below so the form has a model even if it renders while the
         // detail is loading.
@@ -43,8 +40,8 @@ partial class ReviewManagePage : ComponentBase
             model = _mapper.Map<ReviewInputModel>(reviewToUpdate);
         }
 
-        _customers = _mapper.Map<List<CustomerList>>(customers);
+        _customers = customers;
 
-        _rooms = _mapper.Map<List<RoomList>>(rooms);
+        _rooms = rooms;
     }
 }

@@ -76,5 +76,6 @@ public class MappingProfile : Profile
         CreateMap<Review, ReviewViewModel>()
             .ForMember(v => v.CustomerName, o => o.MapFrom(r => r.Customer != null ? r.Customer.Person.FirstName + " " + r.Customer.Person.LastName : null))
             .ForMember(v => v.RoomNumber, o => o.MapFrom(r => r.Room != null ? r.Room.RoomNumber : null));
+        CreateMap<ReviewViewModel, BelmeLix.Web.ViewModels.Review.ReviewInputModel>(MemberList.Destination);
     }
 }
