@@ -96,5 +96,6 @@ public class MappingProfile : Profile
         CreateMap<DetailInvoiceViewModel, InvoiceFormViewModel>();
         CreateMap<DetailPaymentViewModel, PaymentFormViewModel>()
             .ForMember(f => f.InvoiceId, o => o.MapFrom(p => p.Items.Select(i => i.InvoiceId).FirstOrDefault()));
+        CreateMap<ReviewViewModel, BelmeLix.Web.ViewModels.Review.ReviewInputModel>(MemberList.Destination);
     }
 }
