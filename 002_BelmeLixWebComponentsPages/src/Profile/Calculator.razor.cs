@@ -13,4 +13,4 @@ using Microsoft.AspNetCore.Components.Forms;
 namespace BelmeLix.Web.Components.Pages.Profile;
 
 [Route("/kalkulacka")]
-public class Calculator : ComponentBase {}
+public partial class Calculator : ComponentBase {}

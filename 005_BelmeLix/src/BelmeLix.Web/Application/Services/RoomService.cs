@@ -1,5 +1,6 @@
 using AutoMapper;
 using AutoMapper.QueryableExtensions;
+using BelmeLix.Application.Models;
 using BelmeLix.Application.ViewModels.Room;
 using BelmeLix.Domain.Entities;
 using BelmeLix.Infrastructure.Persistence;
@@ -12,6 +13,20 @@ public class RoomService(BelmeLixDbContext context, IMapper mapper)
     public async Task<List<RoomViewModel>> GetRoomsAsync() =>
         await context.Rooms.OrderBy(r => r.RoomNumber)
             .ProjectTo<RoomViewModel>(mapper.ConfigurationProvider).ToListAsync();
+
+    /// <summary>Nights between the dates × the room's price; null when the room doesn't exist.</summary>
+    public async Task<StayPrice?> GetStayPriceAsync(int roomId, DateTime checkIn, DateTime checkOut)
+    {
+        var room = await context.Rooms.Include(r => r.Currency).SingleOrDefaultAsync(r => r.Id == roomId);
+        if (room == null)
+            return null;
+        var nights = Math.Max(0, (checkOut.Date - checkIn.Date).Days);
+        return new StayPrice
+        {
+            RoomNumber = room.RoomNumber, Nights = nights, PricePerNight = room.Price,
+            Total = nights * room.Price, CurrencySymbol = room.Currency?.Symbol
+        };
+    }
 
     public async Task DeleteRoomAsync(int id)
     {
