@@ -1,9 +1,8 @@
 /*
  * Maps payment methods, each with a title, description and IsActive flag, between
  * PaymentMethodViewModel and the PaymentMethod entity, using the DbSet that
- * GetInstance<IPaymentMethodRepository>() supplies. Delete and update save at once, but create
- * only stages the new entity. Every lookup by id uses SingleAsync, so an unknown id throws in
- * delete, read and update alike.
+ * GetInstance<IPaymentMethodRepository>() supplies. Create, delete and update save at once.
+ * Every lookup by id uses SingleAsync, so an unknown id throws in delete, read and update alike.
  */
 using BelmeLix.Application.Interfaces;
 using BelmeLix.Application.ViewModels.Payment;
@@ -23,10 +22,8 @@ namespace BelmeLix.Infrastructure.Repositories
                 IsActive = model.IsActive
             };
 
-            // The entity is only marked as Added; nothing is saved here, so it reaches the
-            // database with the next SaveChangesAsync on that context.
             await GetInstance<IPaymentMethodRepository>().DbSet().AddAsync(paymentMethod);
-            
+            await GetInstance<IPaymentMethodRepository>().SaveChangesAsync();
         }
 
         public async Task DeletePaymentMethodAsync(int id)

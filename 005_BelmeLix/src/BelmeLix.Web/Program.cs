@@ -1,4 +1,11 @@
 using BelmeLix.Application.Interfaces;
+using BelmeLix.Application.Interfaces.Api;
+using BelmeLix.Application.ViewModels;
+using BelmeLix.Application.ViewModels.Employee;
+using BelmeLix.Application.ViewModels.Role;
+using BelmeLix.Application.ViewModels.InsuranceCompany;
+using BelmeLix.Application.ViewModels.MealPlan;
+using BelmeLix.Application.ViewModels.Payment;
 using BelmeLix.Application.Services;
 using BelmeLix.Domain.Common.Interfaces;
 using BelmeLix.Domain.Entities;
@@ -63,6 +70,32 @@ builder.Services.AddScoped<IInvoiceService, InvoiceService>();
 builder.Services.AddScoped<IPaymentService>(sp => sp.GetRequiredService<PaymentService>());
 builder.Services.AddScoped<ICurrencyService>(sp => sp.GetRequiredService<CurrencyService>());
 builder.Services.AddScoped<IReservationService>(sp => sp.GetRequiredService<BelmeLix.Application.Services.ReservationService>());
+builder.Services.AddScoped<ReservationStatusService>();
+builder.Services.AddScoped<ICrudApi<InsuranceCompanyViewModel, int>>(sp =>
+{
+    var s = sp.GetRequiredService<InsuranceCompanyService>();
+    return new CrudApi<InsuranceCompanyViewModel, int>(s.GetInsuranceCompaniesAsync, s.GetInsuranceCompanyByIdAsync, s.CreateInsuranceCompanyAsync, s.UpdateInsuranceCompanyAsync, s.DeleteInsuranceCompanyAsync);
+});
+builder.Services.AddScoped<ICrudApi<MealPlanViewModel, int>>(sp =>
+{
+    var r = sp.GetRequiredService<IMealPlanRepository>();
+    return new CrudApi<MealPlanViewModel, int>(r.GetMealPlansAsync, r.GetMealPlanByIdAsync, r.CreateMealPlanAsync, r.UpdateMealPlanAsync, r.DeleteMealPlanAsync);
+});
+builder.Services.AddScoped<ICrudApi<PaymentMethodViewModel, int>>(sp =>
+{
+    var r = sp.GetRequiredService<IPaymentMethodRepository>();
+    return new CrudApi<PaymentMethodViewModel, int>(r.GetAllPaymentMethodsAsync, r.GetPaymentMethodByIdAsync, r.CreatePaymentMethodAsync, r.UpdatePaymentMethodAsync, r.DeletePaymentMethodAsync);
+});
+builder.Services.AddScoped<ICrudApi<ReservationStatusViewModel, int>>(sp =>
+{
+    var s = sp.GetRequiredService<ReservationStatusService>();
+    return new CrudApi<ReservationStatusViewModel, int>(s.GetReservationStatusesAsync, s.GetReservationStatusByIdAsync, s.CreateReservationStatusAsync, s.UpdateReservationStatusAsync, s.DeleteReservationStatusAsync);
+});
+builder.Services.AddScoped<ICrudApi<RoleViewModel, string>>(sp =>
+{
+    var s = sp.GetRequiredService<AccountService>();
+    return new CrudApi<RoleViewModel, string>(s.GetRolesAsync, s.GetRoleByIdAsync, s.CreateRoleAsync, s.UpdateRoleAsync, s.DeleteRoleAsync);
+});
 
 var app = builder.Build();
 

@@ -4,6 +4,7 @@ using BelmeLix.Application.ViewModels.Amenity;
 using BelmeLix.Application.ViewModels.Currency;
 using BelmeLix.Application.ViewModels.Customer;
 using BelmeLix.Application.ViewModels.Employee;
+using BelmeLix.Application.ViewModels.Role;
 using BelmeLix.Application.ViewModels.Invoice;
 using BelmeLix.Application.ViewModels.Payment;
 using BelmeLix.Application.ViewModels.Review;
@@ -23,6 +24,7 @@ public class MappingProfile : Profile
         CreateMap<RoomType, RoomTypeViewModel>().ReverseMap();
         CreateMap<RoomStatus, RoomStatusViewModel>().ReverseMap();
         CreateMap<Service, ServiceViewModel>().ReverseMap();
+        CreateMap<ReservationStatus, ReservationStatusViewModel>().ReverseMap();
         CreateMap<IdentityRole, RoleViewModel>();
 
         CreateMap<Customer, CustomerViewModel>()

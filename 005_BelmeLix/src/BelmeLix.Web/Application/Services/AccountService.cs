@@ -1,6 +1,7 @@
 using AutoMapper;
 using BelmeLix.Application.ViewModels.AppUser;
 using BelmeLix.Application.ViewModels.Employee;
+using BelmeLix.Application.ViewModels.Role;
 using BelmeLix.Domain.Entities;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.EntityFrameworkCore;
@@ -26,6 +27,32 @@ public class AccountService(
 
     public async Task<List<RoleViewModel>> GetRolesAsync() =>
         mapper.Map<List<RoleViewModel>>(await roleManager.Roles.OrderBy(r => r.Name).ToListAsync());
+
+    public async Task<RoleViewModel> GetRoleByIdAsync(string id) =>
+        mapper.Map<RoleViewModel>(await roleManager.FindByIdAsync(id));
+
+    public async Task CreateRoleAsync(RoleViewModel model)
+    {
+        var role = new IdentityRole(model.Name);
+        ThrowIfFailed(await roleManager.CreateAsync(role));
+        model.Id = role.Id;
+    }
+
+    public async Task UpdateRoleAsync(RoleViewModel model)
+    {
+        var role = await roleManager.FindByIdAsync(model.Id);
+        if (role == null)
+            return;
+        role.Name = model.Name;
+        ThrowIfFailed(await roleManager.UpdateAsync(role));
+    }
+
+    public async Task DeleteRoleAsync(string id)
+    {
+        var role = await roleManager.FindByIdAsync(id);
+        if (role != null)
+            ThrowIfFailed(await roleManager.DeleteAsync(role));
+    }
 
     /// <summary>Creates the employee's user with its password and role; throws with Identity's messages on failure.</summary>
     public async Task RegisterEmployeeAsync(EmployeeFormViewModel model)

@@ -90,3 +90,12 @@ public class ServiceService(BelmeLixDbContext context, IMapper mapper) : LookupS
     public Task UpdateAsync(ServiceViewModel model) => Update(model, model.Id);
     public Task DeleteAsync(int id) => Delete(id);
 }
+
+public class ReservationStatusService(BelmeLixDbContext context, IMapper mapper) : LookupService<ReservationStatus, ReservationStatusViewModel>(context, mapper)
+{
+    public Task<List<ReservationStatusViewModel>> GetReservationStatusesAsync() => GetAll();
+    public async Task<ReservationStatusViewModel> GetReservationStatusByIdAsync(int id) => (await Get(id))!;
+    public Task CreateReservationStatusAsync(ReservationStatusViewModel model) => Create(model);
+    public Task UpdateReservationStatusAsync(ReservationStatusViewModel model) => Update(model, model.Id);
+    public Task DeleteReservationStatusAsync(int id) => Delete(id);
+}

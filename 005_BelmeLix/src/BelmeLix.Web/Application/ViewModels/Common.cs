@@ -50,6 +50,14 @@ public class ReservationServiceViewModel
     public string? Note { get; set; }
 }
 
+public class ReservationStatusViewModel
+{
+    public int Id { get; set; }
+
+    [Required(ErrorMessage = "Název je povinný.")]
+    public string Name { get; set; } = "";
+}
+
 public class ServiceViewModel
 {
     public int Id { get; set; }

@@ -90,11 +90,3 @@ public class EmployeeFormViewModel
 
     public byte[]? ProfilePicture { get; set; }
 }
-
-public class RoleViewModel
-{
-    public string Id { get; set; } = "";
-
-    [Required(ErrorMessage = "Název je povinný.")]
-    public string Name { get; set; } = "";
-}
