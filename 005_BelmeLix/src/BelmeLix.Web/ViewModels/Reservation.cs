@@ -1,4 +1,5 @@
 using System.ComponentModel.DataAnnotations;
+using BelmeLix.Application.ViewModels;
 
 namespace BelmeLix.Web.ViewModels.Reservation;
 
@@ -8,9 +9,6 @@ public class StayDatesModel : IValidatableObject
     public DateTime CheckIn { get; set; } = DateTime.Today;
     public DateTime CheckOut { get; set; } = DateTime.Today.AddDays(1);
 
-    public IEnumerable<ValidationResult> Validate(ValidationContext validationContext)
-    {
-        if (CheckOut.Date <= CheckIn.Date)
-            yield return new ValidationResult("Datum odjezdu musí být po datu příjezdu.", [nameof(CheckOut)]);
-    }
+    public IEnumerable<ValidationResult> Validate(ValidationContext validationContext) =>
+        ReservationFormViewModel.ValidateDates(CheckIn, CheckOut);
 }

@@ -97,9 +97,12 @@ public class ReservationFormViewModel : IValidatableObject
     public int? CurrencyId { get; set; }
     public List<int> ServiceIds { get; set; } = [];
 
-    public IEnumerable<ValidationResult> Validate(ValidationContext validationContext)
+    public IEnumerable<ValidationResult> Validate(ValidationContext validationContext) => ValidateDates(CheckIn, CheckOut);
+
+    /// <summary>The rule of every stay's dates: departure comes after arrival.</summary>
+    public static IEnumerable<ValidationResult> ValidateDates(DateTime? checkIn, DateTime? checkOut)
     {
-        if (CheckIn.HasValue && CheckOut.HasValue && CheckOut.Value.Date <= CheckIn.Value.Date)
+        if (checkIn.HasValue && checkOut.HasValue && checkOut.Value.Date <= checkIn.Value.Date)
             yield return new ValidationResult("Datum odjezdu musí být po datu příjezdu.", [nameof(CheckOut)]);
     }
 }
