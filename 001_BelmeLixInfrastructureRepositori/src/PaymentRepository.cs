@@ -122,7 +122,7 @@ namespace BelmeLix.Infrastructure.Repositories
    // All seven editable fields are overwritten, ReservationId and PaymentMethodId included, so a
    // payment can be moved to another reservation or method; its Items are left untouched.
    paymentEntity.Date = payment.Date;
-   paymentEntity.ReservationId = (int)payment.ReservationId;
+   paymentEntity.ReservationId = payment.ReservationId;
    paymentEntity.Amount = payment.Amount;
    paymentEntity.Applied = payment.Applied;
    paymentEntity.Description = payment.Description;

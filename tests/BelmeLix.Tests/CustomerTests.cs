@@ -38,6 +38,18 @@ public class CustomerTests(AppFactory app)
     }
 
     [Fact]
+    public async Task ListedCustomersWithoutPhoneOrBirthNumberCarryText()
+    {
+        using var scope = app.Scope();
+        var customers = app.Get<CustomerService>(scope);
+        var form = Form("Bezcisla");
+        await customers.CreateCustomer(form);
+
+        var listed = (await customers.GetCustomersAsync()).Single(c => c.Id == form.Id);
+        Assert.Equal(("", ""), (listed.Phone, listed.PersonalIdentificationNumber));
+    }
+
+    [Fact]
     public void EmptyRequiredFieldsAreReported()
     {
         var form = new CustomerFormViewModel();

@@ -44,6 +44,18 @@ public class EmployeeTests(AppFactory app)
     }
 
     [Fact]
+    public async Task EmployeeWithoutPictureKeepsNoPictureWhenSaved()
+    {
+        using var scope = app.Scope();
+        var employees = app.Get<EmployeeService>(scope);
+        var marie = (await employees.GetEmployeesAsync()).Single(e => e.FirstName == "Marie");
+        Assert.Null(marie.ProfilePicture);
+
+        await employees.UpdateEmployeeAsync(app.Get<IMapper>(scope).Map<EmployeeFormViewModel>(marie));
+        Assert.Null((await employees.GetEmployeeByIdAsync(marie.Id))!.ProfilePicture);
+    }
+
+    [Fact]
     public async Task ProfileEditAndTasksOfSignedInUser()
     {
         using var scope = app.Scope();

@@ -11,7 +11,7 @@ namespace BelmeLix.Tests;
 [Collection("app")]
 public class InvoicePaymentTests(AppFactory app)
 {
-    private static async Task<int> CreateInvoiceAsync(IInvoiceService invoices, int reservationId) =>
+    private static async Task<int> CreateInvoiceAsync(IInvoiceService invoices, int? reservationId) =>
         await invoices.Create(new InvoiceFormViewModel
         {
             InvoiceNumber = await invoices.GetLastInvoiceVariableSymbol(),
@@ -71,6 +71,20 @@ public class InvoicePaymentTests(AppFactory app)
         var detail = await payments.GetById(id);
         Assert.Equal(500, detail!.Amount);
         Assert.Equal(500, detail.Items.Single().Amount);
+    }
+
+    [Fact]
+    public async Task PaymentForAnInvoiceWithoutReservationIsEditable()
+    {
+        using var scope = app.Scope();
+        var payments = app.Get<PaymentService>(scope);
+        var invoiceId = await CreateInvoiceAsync(app.Get<IInvoiceService>(scope), null);
+        var id = await payments.Create(new PaymentFormViewModel { InvoiceId = invoiceId, PaymentMethodId = 1, Amount = 100 });
+
+        var form = app.Get<IMapper>(scope).Map<PaymentFormViewModel>(await payments.GetById(id));
+        form.Amount = 80;
+        await payments.Update(form);
+        Assert.Equal(80, (await payments.GetById(id))!.Amount);
     }
 
     [Fact]

@@ -37,6 +37,24 @@ public class ReservationTests(AppFactory app)
     }
 
     [Fact]
+    public async Task EditedStayRecountsPerNightServices()
+    {
+        using var scope = app.Scope();
+        var reservations = app.Get<ReservationService>(scope);
+        var customer = (await app.Get<CustomerService>(scope).GetCustomersAsync()).First();
+        var room = (await app.Get<RoomService>(scope).GetRoomsAsync()).First();
+        var parking = (await app.Get<ServiceService>(scope).GetAllAsync()).Single(s => s.Name == "Parkování");
+        var form = Form(customer.Id, room.Id, 500, 503);
+        form.ServiceIds = [parking.Id];
+        await reservations.CreateReservationAsync(form);
+
+        form.CheckOut = DateTime.Today.AddDays(504);
+        await reservations.UpdateReservationAsync(form);
+        var detail = await reservations.GetReservationByIdAsync(form.Id);
+        Assert.Equal(4 * (room.Price + parking.Price), detail!.TotalPrice);
+    }
+
+    [Fact]
     public async Task OverlappingStayInSameRoomIsRefusedButCheckOutDayIsFree()
     {
         using var scope = app.Scope();

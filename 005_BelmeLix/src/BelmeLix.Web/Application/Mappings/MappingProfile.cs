@@ -19,6 +19,8 @@ public class MappingProfile : Profile
 {
     public MappingProfile()
     {
+        // A null byte[] (no picture, no image) stays null, as the pages' no-picture branches expect.
+        AllowNullCollections = true;
         CreateMap<Amenity, AmenityViewModel>().ReverseMap().ForMember(a => a.Rooms, o => o.Ignore());
         CreateMap<Currency, CurrencyViewModel>().ReverseMap();
         CreateMap<RoomType, RoomTypeViewModel>().ReverseMap();
@@ -31,7 +33,10 @@ public class MappingProfile : Profile
             .IncludeMembers(c => c.Person).ForMember(v => v.Id, o => o.MapFrom(c => c.Id));
         CreateMap<Customer, DetailCustomerViewModel>()
             .IncludeMembers(c => c.Person).ForMember(v => v.Id, o => o.MapFrom(c => c.Id));
-        CreateMap<Person, CustomerViewModel>(MemberList.None);
+        // The customer list's search reads phone and rodné číslo as text.
+        CreateMap<Person, CustomerViewModel>(MemberList.None)
+            .ForMember(v => v.Phone, o => o.NullSubstitute(""))
+            .ForMember(v => v.PersonalIdentificationNumber, o => o.NullSubstitute(""));
         CreateMap<Person, DetailCustomerViewModel>(MemberList.None);
         CreateMap<CustomerFormViewModel, Person>().ForMember(p => p.Id, o => o.Ignore());
         CreateMap<DetailCustomerViewModel, CustomerFormViewModel>();

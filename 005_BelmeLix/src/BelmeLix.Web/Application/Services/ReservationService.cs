@@ -124,6 +124,8 @@ public class ReservationService(BelmeLixDbContext context, IMapper mapper) : Bel
         reservation.MealPlanId = mealPlan?.Id;
         reservation.CurrencyId = model.CurrencyId ?? room.CurrencyId;
         reservation.Services.RemoveAll(s => !model.ServiceIds.Contains(s.ServiceId));
+        foreach (var kept in reservation.Services.Where(k => services.Any(s => s.Id == k.ServiceId && s.IsPerNight)))
+            kept.Quantity = nights;
         foreach (var service in services.Where(s => reservation.Services.All(x => x.ServiceId != s.Id)))
             reservation.Services.Add(new Domain.Entities.ReservationService { ServiceId = service.Id, UnitPrice = service.Price, Quantity = service.IsPerNight ? nights : 1 });
         reservation.TotalPrice = StayPrice(room.Price + (mealPlan?.DailyPrice ?? 0), checkIn, checkOut)
