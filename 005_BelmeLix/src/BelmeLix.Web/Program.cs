@@ -14,8 +14,11 @@ using BelmeLix.Infrastructure.Repositories;
 using BelmeLix.Web.Components;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.FileProviders;
 
 var builder = WebApplication.CreateBuilder(args);
+// The framework's and packages' assets (_framework, _content, the styles bundle) in every environment, not only Development.
+builder.WebHost.UseStaticWebAssets();
 
 builder.Services.AddRazorComponents().AddInteractiveServerComponents();
 builder.Services.AddCascadingAuthenticationState();
@@ -106,9 +109,14 @@ if (!app.Environment.IsDevelopment())
     app.UseExceptionHandler("/Error", createScopeForErrors: true);
 
 app.UseStaticFiles();
+// Bootstrap and Bootstrap Icons come from the npm packages (package.json) that the build installs.
+foreach (var (path, folder) in new[] { ("/lib/bootstrap", "bootstrap/dist"), ("/lib/bootstrap-icons", "bootstrap-icons/font") })
+    app.UseStaticFiles(new StaticFileOptions { RequestPath = path, FileProvider = new PhysicalFileProvider(Path.Combine(app.Environment.ContentRootPath, "node_modules", folder)) });
 app.UseAuthentication();
 app.UseAuthorization();
 app.UseAntiforgery();
+
+app.MapStaticAssets();
 
 app.MapRazorComponents<App>().AddInteractiveServerRenderMode();
 
