@@ -108,7 +108,6 @@ using (var scope = app.Services.CreateScope())
 if (!app.Environment.IsDevelopment())
     app.UseExceptionHandler("/Error", createScopeForErrors: true);
 
-app.UseStaticFiles();
 // Bootstrap and Bootstrap Icons come from the npm packages (package.json) that the build installs.
 foreach (var (path, folder) in new[] { ("/lib/bootstrap", "bootstrap/dist"), ("/lib/bootstrap-icons", "bootstrap-icons/font") })
     app.UseStaticFiles(new StaticFileOptions { RequestPath = path, FileProvider = new PhysicalFileProvider(Path.Combine(app.Environment.ContentRootPath, "node_modules", folder)) });
