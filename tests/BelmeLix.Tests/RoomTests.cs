@@ -34,6 +34,19 @@ public class RoomTests(AppFactory app)
     }
 
     [Fact]
+    public async Task RoomTypeInUseCannotBeDeleted()
+    {
+        using (var scope = app.Scope())
+        {
+            var types = app.Get<RoomTypeService>(scope);
+            var twin = (await types.GetRoomTypesAsync()).Single(t => t.Name == "Dvoulůžkový");
+            await Assert.ThrowsAnyAsync<Exception>(() => types.DeleteRoomTypeAsync(twin.Id));
+        }
+        using var fresh = app.Scope();
+        Assert.Contains(await app.Get<RoomService>(fresh).GetRoomsAsync(), r => r.RoomNumber == "102");
+    }
+
+    [Fact]
     public void RoomNeedsNumberTypeAndStatus()
     {
         var form = new RoomFormViewModel();

@@ -55,5 +55,10 @@ public class BelmeLixDbContext(DbContextOptions<BelmeLixDbContext> options)
             .HasForeignKey(r => r.RoomId).OnDelete(DeleteBehavior.Cascade);
         builder.Entity<Review>().HasOne(r => r.Customer).WithMany()
             .HasForeignKey(r => r.CustomerId).OnDelete(DeleteBehavior.Cascade);
+        builder.Entity<Room>().HasOne(r => r.RoomType).WithMany().OnDelete(DeleteBehavior.Restrict);
+        builder.Entity<Room>().HasOne(r => r.RoomStatus).WithMany().OnDelete(DeleteBehavior.Restrict);
+        builder.Entity<Reservation>().HasOne(r => r.ReservationStatus).WithMany().OnDelete(DeleteBehavior.Restrict);
+        builder.Entity<Payment>().HasOne(p => p.PaymentMethod).WithMany().OnDelete(DeleteBehavior.Restrict);
+        builder.Entity<ReservationService>().HasOne(s => s.Service).WithMany().OnDelete(DeleteBehavior.Restrict);
     }
 }
