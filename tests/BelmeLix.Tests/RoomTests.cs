@@ -1,6 +1,7 @@
 using System.ComponentModel.DataAnnotations;
 using BelmeLix.Application.Services;
 using BelmeLix.Application.ViewModels.Room;
+using Microsoft.EntityFrameworkCore;
 
 namespace BelmeLix.Tests;
 
@@ -40,7 +41,7 @@ public class RoomTests(AppFactory app)
         {
             var types = app.Get<RoomTypeService>(scope);
             var twin = (await types.GetRoomTypesAsync()).Single(t => t.Name == "Dvoulůžkový");
-            await Assert.ThrowsAnyAsync<Exception>(() => types.DeleteRoomTypeAsync(twin.Id));
+            await Assert.ThrowsAsync<DbUpdateException>(() => types.DeleteRoomTypeAsync(twin.Id));
         }
         using var fresh = app.Scope();
         Assert.Contains(await app.Get<RoomService>(fresh).GetRoomsAsync(), r => r.RoomNumber == "102");
