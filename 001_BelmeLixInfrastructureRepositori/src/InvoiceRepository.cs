@@ -51,9 +51,8 @@ namespace BelmeLix.Infrastructure.Repositories
                     ReservationId = invoice.ReservationId,
                 };
 
-                // AddAsync only marks the entity as Added; this method calls no SaveChangesAsync,
-                // so the row is written when a save later runs on _context.
                 await _context.Invoices.AddAsync(invoiceEntity);
+                await _context.SaveChangesAsync();
            
         }
 

@@ -47,6 +47,17 @@ public class InvoicePaymentTests(AppFactory app)
     }
 
     [Fact]
+    public async Task RepositoryCreateSavesTheInvoice()
+    {
+        var number = "R" + DateTime.Now.Ticks;
+        using (var scope = app.Scope())
+            await app.Get<IInvoiceRepository>(scope).CreateInvoiceAsync(new InvoiceFormViewModel { InvoiceNumber = number });
+
+        using (var scope = app.Scope())
+            Assert.Contains(await app.Get<IInvoiceService>(scope).GetAll(), i => i.InvoiceNumber == number);
+    }
+
+    [Fact]
     public async Task PaymentForAnInvoiceIsListedAndEditable()
     {
         using var scope = app.Scope();

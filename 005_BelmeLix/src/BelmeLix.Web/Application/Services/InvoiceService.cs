@@ -37,17 +37,15 @@ public class InvoiceService(IInvoiceRepository invoices, IInvoiceDetailRepositor
         return last > 0 ? (last + 1).ToString() : $"{DateTime.Today.Year}001";
     }
 
-    /// <summary>Saves the invoice, then its lines under the new id; returns the id.</summary>
+    /// <summary>Saves the invoice, then its lines under the new id (the highest tracked); returns the id.</summary>
     public async Task<int> Create(InvoiceFormViewModel invoice)
     {
         await invoices.CreateInvoiceAsync(invoice);
-        var entity = invoices.DbSet().Local.Single(i => i.Id == 0);
-        await invoices.SaveChangesAsync();
-        invoice.Id = entity.Id;
-        invoice.InvoiceDetails.ForEach(d => d.InvoiceId = entity.Id);
+        invoice.Id = invoices.DbSet().Local.Max(i => i.Id);
+        invoice.InvoiceDetails.ForEach(d => d.InvoiceId = invoice.Id);
         await details.CreateInvoiceDetail(invoice.InvoiceDetails);
         await details.SaveChangesAsync();
-        return entity.Id;
+        return invoice.Id;
     }
 
     public Task Update(InvoiceFormViewModel invoice)
