@@ -1,3 +1,4 @@
+using Bunit;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc.Testing;
@@ -23,6 +24,15 @@ public class AppFactory : WebApplicationFactory<Program>
     }
 
     public T Get<T>(IServiceScope scope) where T : notnull => scope.ServiceProvider.GetRequiredService<T>();
+
+    /// <summary>Renders pages as a circuit does, over this scope's services.</summary>
+    public BunitContext Pages(IServiceScope scope)
+    {
+        var pages = new BunitContext();
+        pages.JSInterop.Mode = JSRuntimeMode.Loose;
+        pages.Services.AddFallbackServiceProvider(scope.ServiceProvider);
+        return pages;
+    }
 
     protected override void Dispose(bool disposing)
     {

@@ -1,6 +1,9 @@
 using System.ComponentModel.DataAnnotations;
 using BelmeLix.Application.Services;
 using BelmeLix.Application.ViewModels.Room;
+using BelmeLix.Web.Components.Pages.Rooms;
+using Bunit;
+using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.EntityFrameworkCore;
 
 namespace BelmeLix.Tests;
@@ -54,5 +57,21 @@ public class RoomTests(AppFactory app)
         var errors = new List<ValidationResult>();
         Assert.False(Validator.TryValidateObject(form, new ValidationContext(form), errors, true));
         Assert.Equal(["Číslo pokoje je povinné.", "Status pokoje je povinný.", "Typ pokoje je povinný."], errors.Select(e => e.ErrorMessage).Order());
+    }
+
+    [Fact]
+    public async Task TooLargePictureIsRefusedWithAMessage()
+    {
+        using var scope = app.Scope();
+        await using var pages = app.Pages(scope);
+        var page = pages.Render<RoomManagePage>();
+
+        page.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromBinary(new byte[5 * 1024 * 1024 + 1], "velky.png"));
+        page.WaitForAssertion(() => Assert.Contains("Soubor je příliš velký.", page.Markup));
+        Assert.Empty(page.FindAll("img"));
+
+        page.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromBinary([1, 2, 3], "maly.png"));
+        page.WaitForAssertion(() => Assert.Single(page.FindAll("img")));
+        Assert.DoesNotContain("Soubor je příliš velký.", page.Markup);
     }
 }

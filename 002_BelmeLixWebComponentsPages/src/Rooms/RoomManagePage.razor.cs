@@ -60,15 +60,25 @@ partial class RoomManagePage : ComponentBase
     /// Načte soubor a uloží jej do modelu.
     /// </summary>
     /// <param name="e">Data události <see cref="InputFileChangeEventArgs"/>.</param>
-    private async void ProcessAsyncFile(InputFileChangeEventArgs e)
+    private async Task ProcessAsyncFile(InputFileChangeEventArgs e)
     {
         if (e.File is null)
             return;
 
         // Reading is capped at the configured FileProcessing:MaxFileSize bytes; a larger file
-        // makes the stream throw instead of returning part of the content.
-        var content = await _fileUploadService.HandleFileUploadAsync(e.File, _configuration.GetValue<long>("FileProcessing:MaxFileSize", 5 * 1024 * 1024));
+        // makes the stream throw, and the page shows an error instead of the picture.
+        byte[] content;
+        try
+        {
+            content = await _fileUploadService.HandleFileUploadAsync(e.File, _configuration.GetValue<long>("FileProcessing:MaxFileSize", 5 * 1024 * 1024));
+        }
+        catch (IOException)
+        {
+            _fileError = "Soubor je příliš velký.";
+            return;
+        }
 
+        _fileError = null;
         model!.Image = content;
         StateHasChanged();
     }
