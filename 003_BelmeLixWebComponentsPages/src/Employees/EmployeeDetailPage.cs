@@ -64,7 +64,7 @@ public partial class EmployeeDetailPage : ComponentBase
         
         var tasks = await Mediator.Send(taskRequest);
         
-        var tasksList = new List<TaskViewModel>();
+        tasksList = new List<TaskViewModel>();
         foreach (var task in tasks.Value)
         {
             tasksList.Add(task);

@@ -51,7 +51,7 @@ public partial class InvoiceDetailPage : ComponentBase
         {
             Routes.Home,
             Routes.Invoice,
-            Routes.FromRouteDetail + InvoiceId
+            string.Format(Routes.FromRouteDetail, InvoiceId)
         };
         
         SignificantLoading--;

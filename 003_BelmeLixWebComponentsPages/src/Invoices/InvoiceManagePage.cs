@@ -42,7 +42,7 @@ public partial class InvoiceManagePage : ComponentBase
                 SignificantLoading--;
                 return;
             }
-            var invoiceViewModel = Mapper.Map<InvoiceViewModel>(response.Value);
+            invoiceViewModel = Mapper.Map<InvoiceViewModel>(response.Value);
             // The trail ends at the invoice's detail entry; for invoiceId 12 it is Home, Invoice,
             // then the detail route formatted with 12.
             BreadcrumbHandler.Paths = new List<string>()

@@ -43,7 +43,7 @@ public partial class PaymentDetailPage : ComponentBase
         {
             Routes.Home,
             Routes.Payment,
-            Routes.FromRouteDetail + Id
+            string.Format(Routes.FromRouteDetail, Id)
         };
         
         SignificantLoading--;

@@ -41,7 +41,7 @@ public partial class PaymentManagePage : ComponentBase
                 return;
             }
 
-            var viewModel = Mapper.Map<UpdatePaymentRequest>(response.Value);
+            viewModel = Mapper.Map<UpdatePaymentRequest>(response.Value);
             BreadcrumbHandler.Paths = new List<string>()
             {
                 Routes.Home,

@@ -1,7 +1,8 @@
 /*
  * On load, for a signed-in user without Staff authority, creates an empty invoice, records its id
  * and the user's id in navigate, and loads the rooms that match the currentStart to currentEnd
- * range. Anonymous users and staff stop before anything is created or loaded.
+ * range. Anonymous users and staff stop before anything is created or loaded, and a failed
+ * invoice create stops the load before navigate or the rooms are set.
  */
 using BelmeLix.Application.ViewModels.Employee;
 using BelmeLix.Application.ViewModels.Reservation;
@@ -38,6 +39,9 @@ public partial class ReservationPage : ComponentBase
         filter.DateEnd = currentEnd;
         // A new empty invoice is created on every load of this page by a non-staff user.
         invoice = await InvoiceUiService.CreateOne(new CreateInvoiceViewModel());
+        if (invoice == null) {
+            return;
+        }
         navigate.InvoiceId = invoice.Id;
         navigate.EmployeeId = user.Id;
         rooms = await RoomUiService.ReadPage(filter);

@@ -82,7 +82,7 @@ public partial class ReviewManagePage : ComponentBase
             { // Page in edit mode
 
                 // Without an invoice id the handler stops here, before any service call.
-                if (review.InvoiceId == null) { return; }
+                if (review.InvoiceId == null) { SubmitLoading = false; StateHasChanged(); return; }
 
                 var res = await ReviewUiService.UpdateOne((int)reviewId, review);
 
@@ -99,7 +99,7 @@ public partial class ReviewManagePage : ComponentBase
             }
             else
             { // Page in create mode
-                if(review.InvoiceId == null) { return; }
+                if(review.InvoiceId == null) { SubmitLoading = false; StateHasChanged(); return; }
 
                 var res = await ReviewUiService.CreateOne(review);
 

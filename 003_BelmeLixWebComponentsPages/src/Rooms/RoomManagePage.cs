@@ -14,6 +14,7 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Routing;
+using System.IO;
 
 namespace BelmeLix.Web.Components.Pages.Rooms;
 
@@ -136,12 +137,21 @@ public partial class RoomManagePage : ComponentBase
             fileUploadLoading = true;
             StateHasChanged();
 
-            // 1024 * 1024 * 20 = 20,971,520 bytes; OpenReadStream throws when the file is larger
-            // than this.
+            // 1024 * 1024 * 20 = 20,971,520 bytes; a larger file is refused with the error
+            // message.
             long maxFileSize = 1024l * 1024l * 20l;
             // The whole file is buffered in memory so it can be sent as one byte array.
             using var stream = new MemoryStream();
-            await file.OpenReadStream(maxFileSize).CopyToAsync(stream);
+            try {
+                await using var readStream = file.OpenReadStream(maxFileSize);
+                await readStream.CopyToAsync(stream);
+            }
+            catch (IOException) {
+                Snackbar.Add($"Při nahrávání souboru došlo k neočekávané chybě..", Severity.Error);
+                fileUploadLoading = false;
+                StateHasChanged();
+                return;
+            }
 
             var uploadFile = new BelmeLix.Application.Files.UploadFile {
                 Data = stream.ToArray(),
@@ -162,7 +172,12 @@ public partial class RoomManagePage : ComponentBase
                 // pending image before Submit links it.
                 roomImage = await RoomImageUiService.CreateOne(createImage);
                 StateHasChanged();
-                Snackbar.Add($"Nahrávání souboru proběhlo úspěšně! ({roomImage.Name})", Severity.Success);
+                if(roomImage != null) {
+                    Snackbar.Add($"Nahrávání souboru proběhlo úspěšně! ({roomImage.Name})", Severity.Success);
+                }
+                else {
+                    Snackbar.Add($"Při nahrávání souboru došlo k neočekávané chybě..", Severity.Error);
+                }
             }
             else {
                 StateHasChanged();
