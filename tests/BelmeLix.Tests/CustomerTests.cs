@@ -2,6 +2,8 @@ using System.ComponentModel.DataAnnotations;
 using BelmeLix.Application.Services;
 using BelmeLix.Application.ViewModels;
 using BelmeLix.Application.ViewModels.Customer;
+using BelmeLix.Web.Components.Pages.Customers;
+using Bunit;
 
 namespace BelmeLix.Tests;
 
@@ -47,6 +49,29 @@ public class CustomerTests(AppFactory app)
 
         var listed = (await customers.GetCustomersAsync()).Single(c => c.Id == form.Id);
         Assert.Equal(("", ""), (listed.Phone, listed.PersonalIdentificationNumber));
+    }
+
+    [Fact]
+    public async Task AddCustomerModalStartsEmptyForTheNextCustomer()
+    {
+        using var scope = app.Scope();
+        await using var pages = app.Pages(scope);
+        var added = new List<CustomerViewModel>();
+        var modal = pages.Render<AddCustomerModal>(p => p.Add(m => m.IsVisible, true).Add(m => m.OnCustomerAdded, c => added.Add(c)));
+        void Save(string last)
+        {
+            // First name, last name, document number, then the three dates, ..., email at 10.
+            foreach (var (index, value) in new[] { (0, "Modal"), (1, last), (2, "M" + last), (10, $"{last}@test.example") })
+                modal.FindAll("input")[index].Change(value);
+            modal.Find("form").Submit();
+        }
+
+        Save("Prvni");
+        Assert.All(new[] { 0, 1, 2, 10 }, i => Assert.True(string.IsNullOrEmpty(modal.FindAll("input")[i].GetAttribute("value"))));
+        Save("Druhy");
+
+        Assert.Equal(["Prvni", "Druhy"], added.Select(c => c.LastName));
+        Assert.NotEqual(added[0].Id, added[1].Id);
     }
 
     [Fact]

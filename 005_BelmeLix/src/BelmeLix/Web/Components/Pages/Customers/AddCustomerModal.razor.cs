@@ -21,8 +21,8 @@ namespace BelmeLix.Web.Components.Pages.Customers
 		[Parameter] public EventCallback<CustomerViewModel> OnCustomerAdded { get; set; }
 
 		/// <summary>
-		/// This model lives as long as the component and is never reset here. Values entered
-		/// earlier stay in the fields when the form is hidden and shown again.
+		/// This model lives as long as the component and is reset only after a save. Values
+		/// entered earlier stay in the fields when the form is closed and shown again.
 		/// </summary>
 		CustomerFormViewModel customer = new CustomerFormViewModel();
 
@@ -183,6 +183,9 @@ namespace BelmeLix.Web.Components.Pages.Customers
 
 				await OnCustomerAdded.InvokeAsync(mapped);
 			}
+
+			// The next customer starts from an empty form with no Id.
+			customer = new CustomerFormViewModel();
 
 			// This runs whether or not the created customer was found, so a valid submit always
 			// asks the parent to close the form.
