@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using AutoMapper;
 using BelmeLix.Application.Services;
 using BelmeLix.Application.ViewModels.AppUser;
@@ -77,5 +78,29 @@ public class EmployeeTests(AppFactory app)
         var list = await tasks.GetTasksForEmployeeAsync(me.Id);
         Assert.Equal(["Objednat ručníky"], list.Select(t => t.Title));
         Assert.True(list[0].IsCompleted);
+    }
+
+    [Fact]
+    public async Task ProfileFormPostedBeforeThePageIsInteractiveSavesTypedValues()
+    {
+        var client = app.CreateClient();
+        async Task<HttpResponseMessage> Post(string path, string handler, Dictionary<string, string> fields)
+        {
+            var page = await client.GetStringAsync(path);
+            fields["_handler"] = handler;
+            fields["__RequestVerificationToken"] = Regex.Match(page, "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value;
+            return await client.PostAsync(path, new FormUrlEncodedContent(fields));
+        }
+        await Post("/login", "login", new() { ["loginModel.Email"] = "admin@demo.example", ["loginModel.Password"] = "DEMO_PASSWORD" });
+
+        var response = await Post("/muj-profil", "EditUser", new()
+        {
+            ["userProfileModel.RoleId"] = "Admin", ["userProfileModel.FirstName"] = "Admin", ["userProfileModel.LastName"] = "Demo",
+            ["userProfileModel.Email"] = "admin@demo.example", ["userProfileModel.City"] = "Plzeň", ["userProfileModel.Country"] = "Česko"
+        });
+
+        response.EnsureSuccessStatusCode();
+        using var scope = app.Scope();
+        Assert.Equal("Plzeň", (await app.Get<EmployeeService>(scope).GetEmployeeByEmail("admin@demo.example"))!.City);
     }
 }

@@ -24,7 +24,7 @@ namespace BelmeLix.Web.Components.Pages.Profile
 		AccountService AccountService { get; set; } = null!;
 
 		[SupplyParameterFromForm]
-		public UpdateEmployeeViewModel userProfileModel { get; set; } = new UpdateEmployeeViewModel();
+		public UpdateEmployeeViewModel? userProfileModel { get; set; }
 
 		private string profilePictureBase64;
 
@@ -46,9 +46,11 @@ namespace BelmeLix.Web.Components.Pages.Profile
 				if (!string.IsNullOrEmpty(email))
 				{
 					var employee = await EmployeeService.GetEmployeeByEmail(email);
-					// Mapping replaces the whole model, so any value set before this point is
-					// lost; the picture and role must be set after it.
-					userProfileModel = Mapper.Map<UpdateEmployeeViewModel>(employee);
+					// A posted form keeps the values typed into it and takes only its Id from the
+					// stored employee. Otherwise mapping fills the whole model, so the picture and
+					// role must be set after it.
+					userProfileModel ??= Mapper.Map<UpdateEmployeeViewModel>(employee);
+					userProfileModel.Id = employee.Id;
 
 
 					if (userProfileModel.ProfilePicture != null)
