@@ -1,4 +1,8 @@
 using BelmeLix.Application.Services;
+using BelmeLix.Application.ViewModels;
+using BelmeLix.Application.ViewModels.Customer;
+using BelmeLix.Web.Components.Pages;
+using Bunit;
 using BelmeLix.Infrastructure.Persistence;
 using Microsoft.EntityFrameworkCore;
 
@@ -35,5 +39,29 @@ public class DashboardTests(AppFactory app)
         var detail = await reservations.GetReservationByIdAsync(id);
         Assert.Equal(ReservationService.CanceledStatusId, detail!.ReservationStatusId);
         Assert.Equal("Zrušená", detail.ReservationStatusName);
+    }
+
+    [Fact]
+    public async Task TodaysGridSortsByCheckInDate()
+    {
+        using var scope = app.Scope();
+        var customers = app.Get<CustomerService>(scope);
+        var rooms = await app.Get<RoomService>(scope).GetRoomsAsync();
+        var year = DateTime.Today.Year;
+        // As text the later check-in (1 January) sorts before the earlier one (31 December).
+        foreach (var (last, room, checkIn) in new[] { ("Drivejsi", "101", new DateTime(year - 2, 12, 31)), ("Pozdejsi", "201", new DateTime(year - 1, 1, 1)) })
+        {
+            var customer = new CustomerFormViewModel { FirstName = "Host", LastName = last, DocumentNumber = "H" + last, Email = $"{last}@test.example" };
+            await customers.CreateCustomer(customer);
+            await app.Get<ReservationService>(scope).CreateReservationAsync(new ReservationFormViewModel
+                { CustomerId = customer.Id, RoomId = rooms.Single(r => r.RoomNumber == room).Id, CheckIn = checkIn, CheckOut = DateTime.Today.AddDays(1) });
+        }
+        await using var pages = app.Pages(scope);
+        var home = pages.Render<Home>();
+
+        home.FindAll("th").Single(th => th.TextContent.Contains("Check In")).QuerySelector("button.col-title")!.Click();
+
+        var names = home.FindAll("tbody tr").Select(tr => tr.QuerySelector("td")!.TextContent.Trim().Split(' ').Last());
+        Assert.Equal(["Drivejsi", "Pozdejsi"], names.Where(n => n is "Drivejsi" or "Pozdejsi"));
     }
 }

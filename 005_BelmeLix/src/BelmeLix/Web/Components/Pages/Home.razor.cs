@@ -169,15 +169,15 @@ namespace BelmeLix.Web.Components.Pages
             }));
             columns.CloseComponent();
 
-            columns.OpenComponent<PropertyColumn<ReservationViewModel, string>>(5);
+            columns.OpenComponent<PropertyColumn<ReservationViewModel, DateOnly>>(5);
             columns.AddComponentParameter(6, "Title", "Check In");
-            columns.AddComponentParameter(7, "Property", (Expression<Func<ReservationViewModel, string>>)(x => x.CheckIn.ToShortDateString()));
+            columns.AddComponentParameter(7, "Property", (Expression<Func<ReservationViewModel, DateOnly>>)(x => DateOnly.FromDateTime(x.CheckIn)));
             columns.AddComponentParameter(8, "Sortable", (bool?)true);
             columns.CloseComponent();
 
-            columns.OpenComponent<PropertyColumn<ReservationViewModel, string>>(9);
+            columns.OpenComponent<PropertyColumn<ReservationViewModel, DateOnly>>(9);
             columns.AddComponentParameter(10, "Title", "Check Out");
-            columns.AddComponentParameter(11, "Property", (Expression<Func<ReservationViewModel, string>>)(x => x.CheckOut.ToShortDateString()));
+            columns.AddComponentParameter(11, "Property", (Expression<Func<ReservationViewModel, DateOnly>>)(x => DateOnly.FromDateTime(x.CheckOut)));
             columns.AddComponentParameter(12, "Sortable", (bool?)true);
             columns.CloseComponent();
 

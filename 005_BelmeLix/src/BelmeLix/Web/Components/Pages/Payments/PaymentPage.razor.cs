@@ -131,11 +131,10 @@ public class PaymentPage : ComponentBase
 			gridBuilder.AddComponentParameter(55, "Sortable", true);
 			gridBuilder.CloseComponent();
 
-			gridBuilder.OpenComponent<PropertyColumn<PaymentViewModel, string>>(56);
+			gridBuilder.OpenComponent<PropertyColumn<PaymentViewModel, DateOnly>>(56);
 			gridBuilder.AddComponentParameter(57, "Title", "Datum");
-			// This column sorts by the short date string, not by the date value. Depending on the
-			// culture's date format, the order can differ from chronological order.
-			gridBuilder.AddComponentParameter(58, "Property", (Expression<Func<PaymentViewModel, string>>)(x => x.Date.ToShortDateString()));
+			// This column shows the short date and sorts by the date value.
+			gridBuilder.AddComponentParameter(58, "Property", (Expression<Func<PaymentViewModel, DateOnly>>)(x => DateOnly.FromDateTime(x.Date)));
 			gridBuilder.AddComponentParameter(59, "Sortable", true);
 			gridBuilder.CloseComponent();
 
@@ -155,6 +154,9 @@ public class PaymentPage : ComponentBase
 				cellBuilder.OpenElement(69, "button");
 				cellBuilder.AddAttribute(70, "class", "btn text-muted");
 				cellBuilder.AddAttribute(71, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ToggleOptions(context.Id)));
+				// The container's HideOptions must not see this button's mousedown, or it would
+				// close the open menu just before the click toggles it open again.
+				cellBuilder.AddEventStopPropagationAttribute(71, "onmousedown", true);
 				cellBuilder.AddMarkupContent(72, "<i class=\"bi bi-three-dots-vertical\"></i>");
 				cellBuilder.CloseElement();
 
