@@ -20,8 +20,8 @@ namespace BelmeLix.Web.Components.Pages.AdminSettings
         protected override async Task OnInitializedAsync()
         {
             await LoadAmenities();
-            // Both lists share one instance here, so the Add after a create also lands in
-            // amenities while no search is active.
+            // Both lists share one instance here, so the Add after a create lands in both while
+            // no search is active.
             filteredAmenities = amenities;
         }
 
@@ -49,9 +49,13 @@ namespace BelmeLix.Web.Components.Pages.AdminSettings
             else
             {
                 await AmenityService.CreateAmenityAsync(currentAmenity);
-                // A search result is a separate list, so a created amenity joins only it and is
-                // lost when the search changes.
+                // A search result is a separate list, so a created amenity joins the full list
+                // too and stays when the search changes.
                 filteredAmenities.Add(currentAmenity);
+                if (!ReferenceEquals(filteredAmenities, amenities))
+                {
+                    amenities.Add(currentAmenity);
+                }
                 currentAmenity = new AmenityViewModel();
             }
         }

@@ -244,8 +244,12 @@ namespace BelmeLix.Web.Components.Pages.AdminSettings
 				await currencyService.CreateCurrencyAsync(currentCurrency);
 				// The grid reads filteredCurrencies, so the new row appears here without reloading
 				// from the service. While no search is active this list is also currencies, so the
-				// row lands in both.
+				// row lands in both; otherwise it is added to currencies as well.
 				filteredCurrencies.Add(currentCurrency);
+				if (!ReferenceEquals(filteredCurrencies, currencies))
+				{
+					currencies.Add(currentCurrency);
+				}
 				currentCurrency = new CurrencyViewModel();
 			}
 		}

@@ -11,6 +11,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using Microsoft.AspNetCore.Http;
+using Microsoft.EntityFrameworkCore;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,7 +49,7 @@ namespace BelmeLix.Web.Components.Pages.Customers
 		/// loaded customer.
 		/// </summary>
 		[SupplyParameterFromForm]
-        private DetailCustomerViewModel customer { get; set; } = new DetailCustomerViewModel();
+        private DetailCustomerViewModel customer { get; set; }
         private List<ReservationViewModel> reservations = new();
         private List<ReservationViewModel> filteredReservations = new();
         /// <summary>
@@ -63,8 +64,8 @@ namespace BelmeLix.Web.Components.Pages.Customers
             builder.OpenElement(0, "div");
             builder.AddAttribute(1, "class", "container mt-4");
             builder.AddAttribute(2, ScopeAttribute);
-            // The spinner shows only while customer is null. The property starts as a new instance
-            // and is then replaced by whatever GetCustomerById returns.
+            // The spinner shows only while customer is null. The property starts null and is then
+            // replaced by whatever GetCustomerById returns.
             if (customer == null)
             {
                 builder.AddMarkupContent(3,
@@ -233,10 +234,9 @@ namespace BelmeLix.Web.Components.Pages.Customers
         private void BuildReservationColumns(RenderTreeBuilder builder)
         {
             AddPropertyColumn(builder, 0, "Zákazník", x => x.CustomerName);
-            // Because the dates are projected to strings, sorting on this column compares text,
-            // not dates.
-            AddPropertyColumn(builder, 1, "Check-In", x => x.CheckIn.ToShortDateString());
-            AddPropertyColumn(builder, 2, "Check-Out", x => x.CheckOut.ToShortDateString());
+            // The dates are shown as short dates and sorted as dates.
+            AddPropertyColumn(builder, 1, "Check-In", x => DateOnly.FromDateTime(x.CheckIn));
+            AddPropertyColumn(builder, 2, "Check-Out", x => DateOnly.FromDateTime(x.CheckOut));
             AddPropertyColumn(builder, 3, "Pokoj", x => x.RoomNumber);
 
             builder.OpenComponent<TemplateColumn<ReservationViewModel>>(4);
@@ -350,13 +350,20 @@ namespace BelmeLix.Web.Components.Pages.Customers
         }
         /// <summary>
         /// Deletion happens before the flag is cleared. On success, DeleteCustomer navigates away,
-        /// so the flag reset matters mainly when the user cancels.
+        /// so the flag reset matters when the user cancels or the delete fails.
         /// </summary>
-        private async void HandleModalClose(bool result)
+        private async Task HandleModalClose(bool result)
         {
             if (result)
             {
-                await DeleteCustomer();
+                try
+                {
+                    await DeleteCustomer();
+                }
+                catch (DbUpdateException)
+                {
+                    // The customer stays, and so does the user on this page.
+                }
             }
             isDeleteModalVisible = false;
         }

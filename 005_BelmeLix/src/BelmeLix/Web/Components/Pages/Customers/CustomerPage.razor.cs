@@ -87,8 +87,8 @@ namespace BelmeLix.Web.Components.Pages.Customers
             builder.CloseElement();
 
             // customers is null until OnInitializedAsync finishes, so the spinner covers the
-            // loading period. An empty result list also takes this branch.
-            if (customers == null || customers.Count == 0)
+            // loading period. An empty result list shows an empty grid.
+            if (customers == null)
             {
                 builder.AddMarkupContent(28, "<div class=\"text-center\"><div class=\"spinner-border text-primary\" role=\"status\"><span class=\"sr-only\"></span></div>\r\n                            <p class=\"mt-2\">Načítám zákazníky...</p></div>");
             }
@@ -158,6 +158,9 @@ namespace BelmeLix.Web.Components.Pages.Customers
                         actions.OpenElement(73, "button");
                         actions.AddAttribute(74, "class", "btn text-muted");
                         actions.AddAttribute(75, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ToggleOptions(context.Id)));
+                        // The container's HideOptions must not see this button's mousedown, or it
+                        // would close the open menu just before the click toggles it open again.
+                        actions.AddEventStopPropagationAttribute(75, "onmousedown", true);
                         actions.AddMarkupContent(76, "<i class=\"bi bi-three-dots-vertical\"></i>");
                         actions.CloseElement();
 

@@ -164,7 +164,7 @@ public class TaskPage : ComponentBase
         }
     }
 
-    private async void ToggleTaskCompletion(TaskViewModel task)
+    private async Task ToggleTaskCompletion(TaskViewModel task)
     {
         task.IsCompleted = !task.IsCompleted;
         await TaskService.UpdateTask(task);
