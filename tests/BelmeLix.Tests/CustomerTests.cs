@@ -10,7 +10,7 @@ namespace BelmeLix.Tests;
 [Collection("app")]
 public class CustomerTests(AppFactory app)
 {
-    private static CustomerFormViewModel Form(string last) =>
+    internal static CustomerFormViewModel Form(string last) =>
         new() { FirstName = "Test", LastName = last, DocumentNumber = "X" + last, Email = $"{last}@test.example" };
 
     [Fact]

@@ -1,9 +1,8 @@
 using BelmeLix.Application.Services;
 using BelmeLix.Application.ViewModels;
-using BelmeLix.Application.ViewModels.Customer;
+using BelmeLix.Infrastructure.Persistence;
 using BelmeLix.Web.Components.Pages;
 using Bunit;
-using BelmeLix.Infrastructure.Persistence;
 using Microsoft.EntityFrameworkCore;
 
 namespace BelmeLix.Tests;
@@ -51,7 +50,7 @@ public class DashboardTests(AppFactory app)
         // As text the later check-in (1 January) sorts before the earlier one (31 December).
         foreach (var (last, room, checkIn) in new[] { ("Drivejsi", "101", new DateTime(year - 2, 12, 31)), ("Pozdejsi", "201", new DateTime(year - 1, 1, 1)) })
         {
-            var customer = new CustomerFormViewModel { FirstName = "Host", LastName = last, DocumentNumber = "H" + last, Email = $"{last}@test.example" };
+            var customer = CustomerTests.Form(last);
             await customers.CreateCustomer(customer);
             await app.Get<ReservationService>(scope).CreateReservationAsync(new ReservationFormViewModel
                 { CustomerId = customer.Id, RoomId = rooms.Single(r => r.RoomNumber == room).Id, CheckIn = checkIn, CheckOut = DateTime.Today.AddDays(1) });
