@@ -3,7 +3,7 @@ using BelmeLix.Application.ViewModels.InsuranceCompany;
 
 namespace BelmeLix.Application.Services;
 
-/// <summary>Insurance companies through 001's repository.</summary>
+/// <summary>Insurance companies through InsuranceCompanyRepository.</summary>
 public class InsuranceCompanyService(IInsuranceCompanyRepository repository)
 {
     public Task<List<InsuranceCompanyViewModel>> GetInsuranceCompaniesAsync() => repository.GetInsuranceCompaniesAsync();

@@ -4,7 +4,7 @@ using Microsoft.EntityFrameworkCore;
 
 namespace BelmeLix.Application.Services;
 
-/// <summary>Invoices through 001's repositories; totals are summed in memory (SQLite cannot sum decimal).</summary>
+/// <summary>Invoices through the invoice repositories; totals are summed in memory (SQLite cannot sum decimal).</summary>
 public class InvoiceService(IInvoiceRepository invoices, IInvoiceDetailRepository details) : IInvoiceService
 {
     public async Task<List<InvoiceViewModel>> GetAll()
@@ -17,7 +17,7 @@ public class InvoiceService(IInvoiceRepository invoices, IInvoiceDetailRepositor
         return list.OrderByDescending(i => i.InvoiceDate).ToList();
     }
 
-    /// <summary>Null for an unknown id (001's query would throw).</summary>
+    /// <summary>Null for an unknown id (the repository's query would throw).</summary>
     public async Task<DetailInvoiceViewModel?> GetById(int id)
     {
         if (!await invoices.DbSet().AnyAsync(i => i.Id == id))

@@ -6,7 +6,7 @@ using Microsoft.EntityFrameworkCore;
 
 namespace BelmeLix.Application.Services;
 
-/// <summary>Payments through 001's repositories; the names that the lists show are added after the query.</summary>
+/// <summary>Payments through the payment repositories; the names that the lists show are added after the query.</summary>
 public class PaymentService(IPaymentRepository payments, IPaymentMethodRepository paymentMethods, BelmeLixDbContext context) : IPaymentService
 {
     public async Task<List<PaymentViewModel>> GetPaymentsAsync()

@@ -3,7 +3,7 @@ using Microsoft.EntityFrameworkCore;
 
 namespace BelmeLix.Domain.Common.Interfaces;
 
-/// <summary>The unit of work that 001's repositories write through.</summary>
+/// <summary>The unit of work that the repositories write through.</summary>
 public interface IDbContext
 {
     DbSet<Invoice> Invoices { get; }

@@ -3,7 +3,7 @@ using Microsoft.AspNetCore.Identity;
 
 namespace BelmeLix.Domain.Entities;
 
-/// <summary>Audit columns that 001's invoice repository stamps.</summary>
+/// <summary>Audit columns that the invoice repository stamps.</summary>
 public abstract class AuditableEntity
 {
     public int Id { get; set; }

@@ -4,9 +4,8 @@ using Microsoft.EntityFrameworkCore;
 namespace BelmeLix.Infrastructure.Repositories;
 
 /// <summary>
-/// The half of each of 001's repositories that 001 leaves out: the context, the entity's table,
-/// the save, and GetInstance, which hands back this repository, the context, or another
-/// registered service.
+/// The half that each entity repository shares: the context, the entity's table, the save, and
+/// GetInstance, which hands back this repository, the context, or another registered service.
 /// </summary>
 public abstract class Repository<TEntity> where TEntity : class
 {
