@@ -14,7 +14,7 @@ using Microsoft.AspNetCore.Identity;
 
 namespace BelmeLix.Application.Mappings;
 
-/// <summary>The maps that the services and pages ask for, beside 004's InsuranceCompanyProfile.</summary>
+/// <summary>The maps that the services and pages ask for, beside InsuranceCompanyProfile.</summary>
 public class MappingProfile : Profile
 {
     public MappingProfile()
