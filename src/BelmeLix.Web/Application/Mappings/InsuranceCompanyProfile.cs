@@ -9,7 +9,7 @@ namespace BelmeLix.Application.Mappings
         public InsuranceCompanyProfile()
         {
             // ReverseMap also maps the form model back onto the entity, so edits flow both ways.
-            CreateMap<BelmeLix.Domain.Entities.InsuranceCompany, InsuranceCompanyViewModel>()
+            CreateMap<InsuranceCompany, InsuranceCompanyViewModel>()
                 .ReverseMap();
         }
     }
