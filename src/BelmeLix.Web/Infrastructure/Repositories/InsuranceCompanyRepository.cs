@@ -32,10 +32,10 @@ namespace BelmeLix.Infrastructure.Repositories
             var dbset = GetInstance<InsuranceCompanyRepository>().DbSet();
             // SingleOrDefaultAsync gives null for an unknown id, which skips both the removal and
             // the save, but it throws if more than one row matches.
-            var col = await dbset.SingleOrDefaultAsync(a => a.Id == id);
-            if (col != null)
+            var insuranceCompany = await dbset.SingleOrDefaultAsync(a => a.Id == id);
+            if (insuranceCompany != null)
             {
-                dbset.Remove(col!);
+                dbset.Remove(insuranceCompany);
                 await GetInstance<InsuranceCompanyRepository>().SaveChangesAsync();
             }
         }
@@ -65,11 +65,11 @@ namespace BelmeLix.Infrastructure.Repositories
             var dbset = GetInstance<InsuranceCompanyRepository>().DbSet();
             // The entity is loaded tracked, so assigning its properties is enough for
             // SaveChangesAsync to write the update; an unknown Id is skipped with no error.
-            var col = await dbset.SingleOrDefaultAsync(a => a.Id == model.Id);
-            if (col != null)
+            var insuranceCompany = await dbset.SingleOrDefaultAsync(a => a.Id == model.Id);
+            if (insuranceCompany != null)
             {
-                col.Title = model.Title;
-                col.Description = model.Description;
+                insuranceCompany.Title = model.Title;
+                insuranceCompany.Description = model.Description;
                 await GetInstance<InsuranceCompanyRepository>().SaveChangesAsync();
             }
         }

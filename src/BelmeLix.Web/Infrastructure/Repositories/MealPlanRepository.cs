@@ -35,7 +35,7 @@ namespace BelmeLix.Infrastructure.Repositories
             var mealPlan = await dbset.SingleOrDefaultAsync(a => a.Id == id);
             if (mealPlan != null)
             {
-                dbset.Remove(mealPlan!);
+                dbset.Remove(mealPlan);
                 await GetInstance<MealPlanRepository>().SaveChangesAsync();
             }
         }
