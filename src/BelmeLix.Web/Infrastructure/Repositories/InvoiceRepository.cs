@@ -22,9 +22,9 @@ namespace BelmeLix.Infrastructure.Repositories
         {
            
                 // A reservation counts as invoiced only through an invoice that is neither
-                // Canceled nor flagged IsDeleted; the status enum is compared as int, and the
-                // query task is returned without being awaited here.
-                return _context.Invoices.AnyAsync(i => i.ReservationId == reservationId && (int)i.Status != (int)InvoiceStatus.Canceled && i.IsDeleted == false);
+                // Canceled nor flagged IsDeleted; the query task is returned without being
+                // awaited here.
+                return _context.Invoices.AnyAsync(i => i.ReservationId == reservationId && i.Status != InvoiceStatus.Canceled && i.IsDeleted == false);
         }
 
         public async Task<Invoice> GetInvoiceEntityByIdAsync(int id)
@@ -109,7 +109,7 @@ namespace BelmeLix.Infrastructure.Repositories
             // Matches through the Reservation navigation and applies no Status or IsDeleted
             // filter, so cancelled invoices are included; an unknown reservation gives an empty
             // list.
-            var payments = await GetInstance<InvoiceRepository>().DbSet().Where(a => a.Reservation != null && a.Reservation.Id == reservationId)
+            return await GetInstance<InvoiceRepository>().DbSet().Where(a => a.Reservation != null && a.Reservation.Id == reservationId)
                 .Select(a => new InvoiceViewModel()
                 {
                     Id = a.Id,
@@ -120,7 +120,6 @@ namespace BelmeLix.Infrastructure.Repositories
                     Description = a.Description,
                     ReservationId = a.Reservation != null ? a.Reservation.Id : 0
                 }).ToListAsync();
-            return payments;
         }
 
         public async Task<List<InvoiceViewModel>> GetInvoicesAsync()
@@ -128,7 +127,7 @@ namespace BelmeLix.Infrastructure.Repositories
            
             // Returns every invoice row, cancelled ones included, with ReservationId 0 where no
             // reservation is linked.
-            var payments = await GetInstance<InvoiceRepository>().DbSet().Select(a => new InvoiceViewModel()
+            return await GetInstance<InvoiceRepository>().DbSet().Select(a => new InvoiceViewModel()
             {
                 Id = a.Id,
                 InvoiceNumber = a.InvoiceNumber,
@@ -138,7 +137,6 @@ namespace BelmeLix.Infrastructure.Repositories
                 Description = a.Description,
                 ReservationId = a.Reservation != null ? a.Reservation.Id : 0
             }).ToListAsync();
-            return payments;
         }
 
         public async Task<List<InvoiceViewModel>> GetInvoicesByCustomerIdAsync(int customerId)
