@@ -42,15 +42,13 @@ namespace BelmeLix.Infrastructure.Repositories
         {
             // The projection runs in the query, so only the four mapped columns are read and the
             // results are not tracked.
-            var paymentMethods = await GetInstance<IPaymentMethodRepository>().DbSet().Select(p => new PaymentMethodViewModel
+            return await GetInstance<IPaymentMethodRepository>().DbSet().Select(p => new PaymentMethodViewModel
             {
                 Id = p.Id,
                 Title = p.Title,
                 Description = p.Description,
                 IsActive = p.IsActive
             }).ToListAsync();
-
-            return paymentMethods;
         }
 
         public async Task<PaymentMethodViewModel> GetPaymentMethodByIdAsync(int id)
@@ -62,15 +60,13 @@ namespace BelmeLix.Infrastructure.Repositories
             if (paymentMethod == null)
                 return null;
             
-            var paymentMethodDto = new PaymentMethodViewModel
+            return new PaymentMethodViewModel
             {
                 Id = paymentMethod.Id,
                 Title = paymentMethod.Title,
                 Description = paymentMethod.Description,
                 IsActive = paymentMethod.IsActive
             };
-
-            return paymentMethodDto;
         }
 
         public async Task UpdatePaymentMethodAsync(PaymentMethodViewModel model)

@@ -47,10 +47,9 @@ namespace BelmeLix.Infrastructure.Repositories
 
         public async Task<DetailPaymentViewModel?> GetPaymentByIdAsync(Guid id)
         {
-            // The query task is built here and awaited at the return. Items are projected in the
-            // same query into ItemPaymentViewModel, and SingleOrDefaultAsync gives null when no
-            // payment has this id.
-            var payment =   GetInstance<IPaymentRepository>().DbSet().Where(a => a.Id == id).Select(payment => new DetailPaymentViewModel
+            // Items are projected in the same query into ItemPaymentViewModel, and
+            // SingleOrDefaultAsync gives null when no payment has this id.
+            return await GetInstance<IPaymentRepository>().DbSet().Where(a => a.Id == id).Select(payment => new DetailPaymentViewModel
             {
             Id = payment.Id,
             Date = payment.Date,
@@ -69,7 +68,6 @@ namespace BelmeLix.Infrastructure.Repositories
             }).ToList()
                 
             }).SingleOrDefaultAsync();
-            return await payment;
             
         }
 
@@ -78,7 +76,7 @@ namespace BelmeLix.Infrastructure.Repositories
       
             // Not marked async: the ToListAsync task is returned directly for the caller to await,
             // and every payment is returned with no filter or ordering.
-            var payments = GetInstance<IPaymentRepository>().DbSet().Select(payment => new PaymentViewModel
+            return GetInstance<IPaymentRepository>().DbSet().Select(payment => new PaymentViewModel
             {
                 Id = payment.Id,
                 Date = payment.Date,
@@ -89,14 +87,13 @@ namespace BelmeLix.Infrastructure.Repositories
                 PaymentMethodId = payment.PaymentMethodId,
                 BankAccount = payment.BankAccount,  
             }).ToListAsync();
-            return payments;
         }
 
         public async Task<List<PaymentViewModel>> GetPaymentsByReservationIdAsync(int reservationId)
         {
             // Filters on the ReservationId column itself rather than through a navigation; an
             // unknown reservation yields an empty list.
-            var payments = await GetInstance<IPaymentRepository>().DbSet().Where(a => a.ReservationId == reservationId).Select(payment => new PaymentViewModel
+            return await GetInstance<IPaymentRepository>().DbSet().Where(a => a.ReservationId == reservationId).Select(payment => new PaymentViewModel
         {
             Id = payment.Id,
             Date = payment.Date,
@@ -107,7 +104,6 @@ namespace BelmeLix.Infrastructure.Repositories
             PaymentMethodId = payment.PaymentMethodId,
             BankAccount = payment.BankAccount,  
         }).ToListAsync();
-        return payments;
         }
 
         public async Task UpdatePaymentAsync(PaymentFormViewModel payment)
