@@ -150,7 +150,7 @@ namespace BelmeLix.Web.Components.Pages
             columns.OpenComponent<PropertyColumn<ReservationViewModel, string>>(0);
             columns.AddComponentParameter(1, "Title", "Zákazník");
             columns.AddComponentParameter(2, "Property", (Expression<Func<ReservationViewModel, string>>)(x => x.CustomerName));
-            columns.AddComponentParameter(3, "Sortable", (bool?)true);
+            columns.AddComponentParameter(3, "Sortable", true);
             columns.AddComponentParameter(4, "ColumnOptions", (RenderFragment)(options =>
             {
                 options.OpenElement(0, "input");
@@ -172,19 +172,19 @@ namespace BelmeLix.Web.Components.Pages
             columns.OpenComponent<PropertyColumn<ReservationViewModel, DateOnly>>(5);
             columns.AddComponentParameter(6, "Title", "Check In");
             columns.AddComponentParameter(7, "Property", (Expression<Func<ReservationViewModel, DateOnly>>)(x => DateOnly.FromDateTime(x.CheckIn)));
-            columns.AddComponentParameter(8, "Sortable", (bool?)true);
+            columns.AddComponentParameter(8, "Sortable", true);
             columns.CloseComponent();
 
             columns.OpenComponent<PropertyColumn<ReservationViewModel, DateOnly>>(9);
             columns.AddComponentParameter(10, "Title", "Check Out");
             columns.AddComponentParameter(11, "Property", (Expression<Func<ReservationViewModel, DateOnly>>)(x => DateOnly.FromDateTime(x.CheckOut)));
-            columns.AddComponentParameter(12, "Sortable", (bool?)true);
+            columns.AddComponentParameter(12, "Sortable", true);
             columns.CloseComponent();
 
             columns.OpenComponent<PropertyColumn<ReservationViewModel, string>>(13);
             columns.AddComponentParameter(14, "Title", "Status");
             columns.AddComponentParameter(15, "Property", (Expression<Func<ReservationViewModel, string>>)(x => x.ReservationStatusName));
-            columns.AddComponentParameter(16, "Sortable", (bool?)true);
+            columns.AddComponentParameter(16, "Sortable", true);
             columns.CloseComponent();
 
             columns.OpenComponent<TemplateColumn<ReservationViewModel>>(17);

@@ -57,7 +57,7 @@ namespace BelmeLix.Web.Components.Pages.AdminSettings
 				grid.OpenComponent<PropertyColumn<CurrencyViewModel, string>>(9);
 				grid.AddComponentParameter(10, "Title", "Name");
 				grid.AddComponentParameter(11, "Property", (Expression<Func<CurrencyViewModel, string>>)(x => x.Name));
-				grid.AddComponentParameter(12, "Sortable", (bool?)true);
+				grid.AddComponentParameter(12, "Sortable", true);
 				grid.AddComponentParameter(13, "ColumnOptions", (RenderFragment)(options =>
 				{
 					options.OpenElement(14, "input");
@@ -80,19 +80,19 @@ namespace BelmeLix.Web.Components.Pages.AdminSettings
 				grid.OpenComponent<PropertyColumn<CurrencyViewModel, string>>(22);
 				grid.AddComponentParameter(23, "Title", "Icon");
 				grid.AddComponentParameter(24, "Property", (Expression<Func<CurrencyViewModel, string>>)(x => x.Symbol));
-				grid.AddComponentParameter(25, "Sortable", (bool?)true);
+				grid.AddComponentParameter(25, "Sortable", true);
 				grid.CloseComponent();
 
 				grid.OpenComponent<PropertyColumn<CurrencyViewModel, string>>(26);
 				grid.AddComponentParameter(27, "Title", "Code");
 				grid.AddComponentParameter(28, "Property", (Expression<Func<CurrencyViewModel, string>>)(x => x.Code));
-				grid.AddComponentParameter(29, "Sortable", (bool?)true);
+				grid.AddComponentParameter(29, "Sortable", true);
 				grid.CloseComponent();
 
 				grid.OpenComponent<PropertyColumn<CurrencyViewModel, decimal>>(30);
 				grid.AddComponentParameter(31, "Title", "Kurz");
 				grid.AddComponentParameter(32, "Property", (Expression<Func<CurrencyViewModel, decimal>>)(x => x.Rate));
-				grid.AddComponentParameter(33, "Sortable", (bool?)true);
+				grid.AddComponentParameter(33, "Sortable", true);
 				grid.CloseComponent();
 
 				grid.OpenComponent<TemplateColumn<CurrencyViewModel>>(34);

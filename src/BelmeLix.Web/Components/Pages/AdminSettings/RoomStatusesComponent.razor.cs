@@ -49,7 +49,7 @@ public class RoomStatusesComponent : ComponentBase
 			columns.OpenComponent<PropertyColumn<RoomStatusViewModel, string>>(9);
 			columns.AddComponentParameter(10, "Title", "Název");
 			columns.AddComponentParameter(11, "Property", (Expression<Func<RoomStatusViewModel, string>>)(x => x.Name));
-			columns.AddComponentParameter(12, "Sortable", (bool?)true);
+			columns.AddComponentParameter(12, "Sortable", true);
 			columns.AddComponentParameter(13, "ColumnOptions", (RenderFragment)(options =>
 			{
 				options.OpenElement(14, "input");
@@ -60,7 +60,7 @@ public class RoomStatusesComponent : ComponentBase
 				// The oninput handler updates searchTerm on each keystroke; this value attribute
 				// writes it back so the box keeps the typed text across re-renders.
 				options.AddAttribute(19, "value", BindConverter.FormatValue(searchTerm));
-				options.AddAttribute(20, "onchange", EventCallback.Factory.CreateBinder(this, new Action<string?>(value => searchTerm = value), searchTerm));
+				options.AddAttribute(20, "onchange", EventCallback.Factory.CreateBinder(this, value => searchTerm = value, searchTerm));
 				options.SetUpdatesAttributeName("value");
 				options.CloseElement();
 			}));

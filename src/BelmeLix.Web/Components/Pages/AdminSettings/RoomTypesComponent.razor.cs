@@ -46,7 +46,7 @@ public class RoomTypesComponent : ComponentBase
 			columns.OpenComponent<PropertyColumn<RoomTypeViewModel, string>>(9);
 			columns.AddComponentParameter(10, "Title", "Název");
 			columns.AddComponentParameter(11, "Property", (Expression<Func<RoomTypeViewModel, string>>)(x => x.Name));
-			columns.AddComponentParameter(12, "Sortable", (bool?)true);
+			columns.AddComponentParameter(12, "Sortable", true);
 			columns.AddComponentParameter(13, "ColumnOptions", (RenderFragment)(options =>
 			{
 				options.OpenElement(14, "input");
@@ -57,7 +57,7 @@ public class RoomTypesComponent : ComponentBase
 				// Writes searchTerm back into the box so re-renders keep what was typed; the
 				// oninput handler keeps it current on every keystroke.
 				options.AddAttribute(19, "value", BindConverter.FormatValue(searchTerm));
-				options.AddAttribute(20, "onchange", EventCallback.Factory.CreateBinder(this, new Action<string?>(value => searchTerm = value), searchTerm));
+				options.AddAttribute(20, "onchange", EventCallback.Factory.CreateBinder(this, value => searchTerm = value, searchTerm));
 				options.SetUpdatesAttributeName("value");
 				options.CloseElement();
 			}));

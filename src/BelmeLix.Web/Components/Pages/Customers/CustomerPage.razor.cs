@@ -113,31 +113,31 @@ namespace BelmeLix.Web.Components.Pages.Customers
                     columns.AddComponentParameter(39, "Title", "Jméno");
                     // Property expressions let QuickGrid both display the value and sort by it.
                     columns.AddComponentParameter(40, "Property", (Expression<Func<CustomerViewModel, string>>)(x => x.FirstName));
-                    columns.AddComponentParameter(41, "Sortable", (bool?)true);
+                    columns.AddComponentParameter(41, "Sortable", true);
                     columns.CloseComponent();
 
                     columns.OpenComponent<PropertyColumn<CustomerViewModel, string>>(43);
                     columns.AddComponentParameter(44, "Title", "Příjmení");
                     columns.AddComponentParameter(45, "Property", (Expression<Func<CustomerViewModel, string>>)(x => x.LastName));
-                    columns.AddComponentParameter(46, "Sortable", (bool?)true);
+                    columns.AddComponentParameter(46, "Sortable", true);
                     columns.CloseComponent();
 
                     columns.OpenComponent<PropertyColumn<CustomerViewModel, string>>(48);
                     columns.AddComponentParameter(49, "Title", "Email");
                     columns.AddComponentParameter(50, "Property", (Expression<Func<CustomerViewModel, string>>)(x => x.Email));
-                    columns.AddComponentParameter(51, "Sortable", (bool?)true);
+                    columns.AddComponentParameter(51, "Sortable", true);
                     columns.CloseComponent();
 
                     columns.OpenComponent<PropertyColumn<CustomerViewModel, string>>(53);
                     columns.AddComponentParameter(54, "Title", "Telefon");
                     columns.AddComponentParameter(55, "Property", (Expression<Func<CustomerViewModel, string>>)(x => x.Phone));
-                    columns.AddComponentParameter(56, "Sortable", (bool?)true);
+                    columns.AddComponentParameter(56, "Sortable", true);
                     columns.CloseComponent();
 
                     columns.OpenComponent<PropertyColumn<CustomerViewModel, string>>(58);
                     columns.AddComponentParameter(59, "Title", "Rodné číslo");
                     columns.AddComponentParameter(60, "Property", (Expression<Func<CustomerViewModel, string>>)(x => x.PersonalIdentificationNumber));
-                    columns.AddComponentParameter(61, "Sortable", (bool?)true);
+                    columns.AddComponentParameter(61, "Sortable", true);
                     columns.CloseComponent();
 
                     columns.OpenComponent<TemplateColumn<CustomerViewModel>>(63);
