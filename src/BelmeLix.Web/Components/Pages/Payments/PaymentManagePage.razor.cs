@@ -45,7 +45,7 @@ public partial class PaymentManagePage : ComponentBase
             return;
         }
 
-        var invoce = invoiceId is null ? null : await InvoiceService.GetById(invoiceId.Value);
+        var invoice = invoiceId is null ? null : await InvoiceService.GetById(invoiceId.Value);
         invoices = await InvoiceService.GetAll();
         paymentMethods = await PaymentService.GetAllPaymentMethods();
 
@@ -53,7 +53,7 @@ public partial class PaymentManagePage : ComponentBase
         {
             Date = DateTime.Now,
             InvoiceId = invoiceId ?? 0,
-            Amount = invoce?.Amount ?? 0
+            Amount = invoice?.Amount ?? 0
         };
     }
 }
