@@ -26,8 +26,7 @@ namespace BelmeLix.Web.Components.Pages.Employees
             roles = await AccountService.GetRolesAsync();
             currencies = await CurrencyService.GetCurrenciesAsync();
             insuranceCompanies = await InsuranceCompanyService.GetInsuranceCompaniesAsync();
-            var id = this.Id;
-            employee = Mapper.Map<EmployeeFormViewModel>(await EmployeeService.GetEmployeeByIdAsync(id));
+            employee = Mapper.Map<EmployeeFormViewModel>(await EmployeeService.GetEmployeeByIdAsync(Id));
         }
     }
 }
