@@ -29,7 +29,7 @@ public partial class CurrenciesComponent
         _isLoading = true;
         try
         {
-            // An Id of 0 creates a new currency, while 7 updates currency 7.
+            // An Id of 0 creates a new currency, while a positive Id updates that currency.
             if (_itemToEdit.Id > 0)
                 await CrudApi.UpdateAsync(_itemToEdit);
             else

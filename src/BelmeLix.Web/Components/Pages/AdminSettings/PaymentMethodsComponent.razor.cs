@@ -27,7 +27,7 @@ public partial class PaymentMethodsComponent
         _isLoading = true;
         try
         {
-            // A method with Id 0 goes through CreateAsync, and one with Id 3 goes through
+            // A method with Id 0 goes through CreateAsync, and one with a positive Id goes through
             // UpdateAsync.
             if (_itemToEdit.Id > 0)
                 await CrudApi.UpdateAsync(_itemToEdit);
