@@ -41,9 +41,9 @@ partial class ReservationDetailPage : ComponentBase
     private void CloseConfirmModal() => _confirmId = null;
 
     /// <summary>
-    /// The argument is shown as the service number in the message, so 7 appears as #7.
+    /// The service id is shown in the message as its number, prefixed with #.
     /// </summary>
-    private async Task OpenModalDeleteServiceAsync(int reservationId)
+    private async Task OpenModalDeleteServiceAsync(int serviceId)
     {
         if (!await _identityService.CheckPermissionsAsync(EmployeeRole.Receptionist))
         {
@@ -51,9 +51,9 @@ partial class ReservationDetailPage : ComponentBase
             return;
         }
 
-        _deleteId = reservationId;
+        _deleteId = serviceId;
         await _toastService.ShowMessageAsync(
-            $"Opravdu si přejete natrvalo odstranit doplňkovou službu <strong>#{reservationId}</strong>?",
+            $"Opravdu si přejete natrvalo odstranit doplňkovou službu <strong>#{serviceId}</strong>?",
             ToastType.Warning);
     }
 
