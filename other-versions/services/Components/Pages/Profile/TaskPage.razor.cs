@@ -21,9 +21,9 @@ public partial class TaskPage : ComponentBase
     /// <inheritdoc />
     protected override async Task OnInitializedAsync()
     {
-        var getAuthenticationState = await AuthenticationStateProvider.GetAuthenticationStateAsync();
-        var claim = getAuthenticationState.User;
-        tasks = await TaskService.GetAllByUserEmail(claim.Identity!.Name!);
+        var authState = await AuthenticationStateProvider.GetAuthenticationStateAsync();
+        var userIdentity = authState.User;
+        tasks = await TaskService.GetAllByUserEmail(userIdentity.Identity!.Name!);
     }
 
     protected IQueryable<TaskViewModel> ActiveTasks => tasks.AsQueryable().Where(task => task.Status is "Nový" or "V procesu");

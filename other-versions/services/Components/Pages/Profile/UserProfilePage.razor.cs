@@ -19,9 +19,9 @@ public partial class UserProfilePage : ComponentBase
     /// <inheritdoc />
     protected override async Task OnInitializedAsync()
     {
-        var getAuthenticationState = await AuthenticationStateProvider.GetAuthenticationStateAsync();
-        var claim = getAuthenticationState.User;
-        var user = await EmployeeService.GetByUserEmail(claim.Identity!.Name!);
+        var authState = await AuthenticationStateProvider.GetAuthenticationStateAsync();
+        var userIdentity = authState.User;
+        var user = await EmployeeService.GetByUserEmail(userIdentity.Identity!.Name!);
         userProfileModel = new UpdateEmployeeViewModel
         {
             Id = user.Id,
