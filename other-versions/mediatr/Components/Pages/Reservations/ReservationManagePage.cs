@@ -93,7 +93,7 @@ public partial class ReservationManagePage : ComponentBase
 
                 // DefaultRentPrice is cast to int before integer division by 24, so 2400 gives 100
                 // and 1000 gives 41, with the remainder dropped.
-                var rsrevation = new CreateReservationViewModel {
+                var reservation = new CreateReservationViewModel {
                     RentPrice = (int)room.DefaultRentPrice / 24, // Basic hour cost
                     RoomId = room.Id,
                     DepositPrice = room.DefaultDepositPrice,
@@ -101,7 +101,7 @@ public partial class ReservationManagePage : ComponentBase
 
                 // The reservations object and its Data list must already exist here, since the
                 // entry is added to them without a null check.
-                reservations.Data.Add(rsrevation);
+                reservations.Data.Add(reservation);
 
                 StateHasChanged();
             }
@@ -145,28 +145,28 @@ public partial class ReservationManagePage : ComponentBase
                     if (reservations.Data != null && reservations.Data.Count > 0) {
                         var room = await RoomUiService.ReadOne((int)reservations.Data[0].RoomId);
 
-                        var rsrevation = new CreateReservationViewModel {
+                        var reservation = new CreateReservationViewModel {
                             RentPrice = (int)room.DefaultRentPrice / 24, // Basic hour cost
                             RoomId = room.Id,
                             InvoiceId = res.Id,
                             DepositPrice = room.DefaultDepositPrice,
                         };
 
-                        await ReservationUiService.CreateOne(rsrevation);
+                        await ReservationUiService.CreateOne(reservation);
                     }
                 }
                 else if (res != null) { // Reservation by rooms
                     if (reservations.Data != null) {
                         foreach (var rez in reservations.Data) {
                             var room = await RoomUiService.ReadOne((int)rez.RoomId);
-                            var rsrevation = new CreateReservationViewModel {
+                            var reservation = new CreateReservationViewModel {
                                 RentPrice = (int)room.DefaultRentPrice / 24, // Basic hour cost
                                 RoomId = room.Id,
                                 InvoiceId = res.Id,
                                 DepositPrice = room.DefaultDepositPrice,
                             };
 
-                            await ReservationUiService.CreateOne(rsrevation);
+                            await ReservationUiService.CreateOne(reservation);
                         }
                     }
                 }
@@ -215,14 +215,14 @@ public partial class ReservationManagePage : ComponentBase
                 // emptied.
                 if (rooms.Data.Count > 0) {
                     var room = rooms.Data[0];
-                    var rsrevation = new CreateReservationViewModel {
+                    var reservation = new CreateReservationViewModel {
                         RentPrice = (int)room.DefaultRentPrice / 24, // Basic hour cost
                         RoomId = room.Id,
                         DepositPrice = room.DefaultDepositPrice,
                     };
 
                     reservations.Data = new List<CreateReservationViewModel>{
-                        rsrevation
+                        reservation
                     };
                 }
                 else {
