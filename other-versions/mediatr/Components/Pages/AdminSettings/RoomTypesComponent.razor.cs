@@ -17,7 +17,7 @@ public partial class RoomTypesComponent : ComponentBase
 
     protected override async Task OnInitializedAsync()
     {
-        var id = await Mediator.Send(new GetAllRoomTypesQuery(), CancellationToken.None);
-        _roomTypes = [.. id];
+        var roomTypes = await Mediator.Send(new GetAllRoomTypesQuery(), CancellationToken.None);
+        _roomTypes = [.. roomTypes];
     }
 }
