@@ -93,7 +93,7 @@ public partial class RoomManagePage : ComponentBase
                     // result; in create mode the link uses the id of the newly created room
                     // instead.
                     if(roomImage != null) {
-                        var imageRes = await RoomUiService.AddImage((int)roomImage.Id, roomId.Value);
+                        await RoomUiService.AddImage((int)roomImage.Id, roomId.Value);
                     }
 
                     Snackbar.Add("Pokoj úspěšně upraven!", Severity.Success);
@@ -109,7 +109,7 @@ public partial class RoomManagePage : ComponentBase
 
                 if(res != null) {
                     if(roomImage != null) {
-                        var imageRes = await RoomUiService.AddImage((int)roomImage.Id, res.Id);
+                        await RoomUiService.AddImage((int)roomImage.Id, res.Id);
                     }
 
                     Snackbar.Add("Nový pokoj úspěšně vytvořen!", Severity.Success);
