@@ -33,10 +33,8 @@ public partial class ReservationDetailPage : ComponentBase
         }
 
         // The filter uses the id of the loaded invoice.
-        var invoiceId = invoice.Id;
-
         var reservationsFilter = new ReservationsFilterViewModel();
-        reservationsFilter.InvoiceId = invoiceId;
+        reservationsFilter.InvoiceId = invoice.Id;
         reservationsFilter.Page = 0;
         reservationsFilter.Size = int.MaxValue;
 
