@@ -103,7 +103,7 @@ public class RoomStatusesComponent : ComponentBase
 		// Editing binds the form straight to the row object taken from the grid, so typed changes
 		// show in the table before saving.
 		builder.AddComponentParameter(47, "Model", currentRoomStatus);
-		builder.AddComponentParameter(48, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, HandleReservationStatusSubmit));
+		builder.AddComponentParameter(48, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, HandleRoomStatusSubmit));
 		builder.AddComponentParameter(49, "ChildContent", (RenderFragment<EditContext>)(context => form =>
 		{
 			form.OpenComponent<DataAnnotationsValidator>(50);
@@ -183,7 +183,7 @@ public class RoomStatusesComponent : ComponentBase
 	/// Valid submits only; an update changes the row object in place, so neither list needs
 	/// touching.
 	/// </summary>
-	private async Task HandleReservationStatusSubmit()
+	private async Task HandleRoomStatusSubmit()
 	{
 		if (editMode)
 		{

@@ -30,7 +30,7 @@ namespace BelmeLix.Web.Components.Pages.Rooms
         /// <summary>
         /// Ten rooms per page; the Paginator in the markup shares this state with the grid.
         /// </summary>
-        PaginationState pagginationState = new PaginationState { ItemsPerPage = 10 };
+        PaginationState paginationState = new PaginationState { ItemsPerPage = 10 };
 
         List<RoomType> RoomTypes = new List<RoomType>();
         List<RoomStatus> RoomStatuses = new List<RoomStatus>();
