@@ -2,7 +2,7 @@ using BelmeLix.Application.ViewModels.Invoice;
 
 namespace BelmeLix.Application.Interfaces;
 
-/// <summary>What 002's invoice and payment pages ask of the invoice service.</summary>
+/// <summary>What the invoice and payment pages ask of the invoice service.</summary>
 public interface IInvoiceService
 {
     Task<List<InvoiceViewModel>> GetAll();

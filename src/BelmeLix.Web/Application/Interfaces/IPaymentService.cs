@@ -2,7 +2,7 @@ using BelmeLix.Application.ViewModels.Payment;
 
 namespace BelmeLix.Application.Interfaces;
 
-/// <summary>What 002's payment pages ask of the payment service.</summary>
+/// <summary>What the payment pages ask of the payment service.</summary>
 public interface IPaymentService
 {
     Task<DetailPaymentViewModel?> GetById(Guid id);

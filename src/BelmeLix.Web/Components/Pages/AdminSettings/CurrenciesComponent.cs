@@ -109,8 +109,6 @@ namespace BelmeLix.Web.Components.Pages.AdminSettings
 					actions.CloseElement();
 
 					actions.OpenElement(42, "button");
-					// "any" lets the browser accept fractional rates such as 0.04 instead of only
-					// whole steps.
 					actions.AddAttribute(43, "class", "btn btn-danger btn-sm");
 					actions.AddAttribute(44, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => DeleteCurrency(context.Id)));
 					actions.AddMarkupContent(45, "<i class=\"bi bi-trash\"></i>");
@@ -194,6 +192,8 @@ namespace BelmeLix.Web.Components.Pages.AdminSettings
 				form.OpenComponent<InputNumber<decimal>>(94);
 				form.AddComponentParameter(95, "id", "rate");
 				form.AddComponentParameter(96, "class", "form-control");
+				// "any" lets the browser accept fractional rates such as 0.04 instead of only
+				// whole steps.
 				form.AddComponentParameter(97, "step", "any");
 				form.AddComponentParameter(98, "Value", currentCurrency.Rate);
 				form.AddComponentParameter(99, "ValueChanged", EventCallback.Factory.Create<decimal>(this, (decimal value) => currentCurrency.Rate = value));

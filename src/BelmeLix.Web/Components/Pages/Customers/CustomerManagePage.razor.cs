@@ -214,7 +214,7 @@ public class CustomerManagePage : ComponentBase
         builder.AddComponentParameter(6, "class", "form-control");
         builder.AddComponentParameter(7, nameof(InputText.Value), value);
         // Creating the callback with this as receiver re-renders this page after each change, so
-        // the value passed back on line 187 stays current.
+        // the value passed in above stays current.
         builder.AddComponentParameter(8, nameof(InputText.ValueChanged), EventCallback.Factory.Create<string>(this, setValue));
         // InputText needs ValueExpression to build its FieldIdentifier. Passing the same
         // expression to ValidationMessage makes the messages from DataAnnotationsValidator appear
