@@ -119,11 +119,10 @@ namespace BelmeLix.Web.Components.Pages.Account
                 if (!string.IsNullOrEmpty(email))
                 {
                     var employee = await employeeService.GetEmployeeByEmail(email);
-                    var map = mapper.Map<DetailEmployeeViewModel>(employee);
 
                     // If no employee is found for the e-mail, what gets stored depends on how the
                     // mapper handles a null source.
-                    user = map;
+                    user = mapper.Map<DetailEmployeeViewModel>(employee);
                 }
                 else
                 {

@@ -126,9 +126,7 @@ public class TaskPage : ComponentBase
         var user = authState.User;
         if (user.Identity != null && user.Identity.IsAuthenticated)
         {
-            var id = user.FindFirst(c => c.Type == ClaimTypes.NameIdentifier)?.Value;
-
-            userId = id;
+            userId = user.FindFirst(c => c.Type == ClaimTypes.NameIdentifier)?.Value;
 
             if (!string.IsNullOrEmpty(userId))
             {
