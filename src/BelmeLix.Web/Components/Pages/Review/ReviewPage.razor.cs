@@ -9,7 +9,6 @@ using Microsoft.AspNetCore.Components.Web;
 namespace BelmeLix.Web.Components.Pages.Review
 {
     [Authorize]
-    [RenderModeInteractiveServer]
     [Route("/recenze")]
     public partial class ReviewPage : ComponentBase
     {
